@@ -1,0 +1,153 @@
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Threading;
+using ValriNo;
+using NLog;
+using NLog.Targets;
+
+namespace AlvaLin
+{
+    public class Detector : IDetector
+    {
+        public bool Open(SingleVideoInfo info, DetectMode level)
+        {
+            m_needProcess = info.VideoLink.Count;
+            m_videoInfo = info;
+            DetectorHelper.AssingProtocol(m_videoInfo);
+            if (GlobalSettings.HttpGen.Instance().UseProxy && level == DetectMode.Medium)
+            {
+                level = DetectMode.Fast;
+            }
+            if (level == DetectMode.Fast || level == DetectMode.Medium)
+            {
+                ProcessDetect(info, level);
+            }
+            else if (level == DetectMode.Auto)
+            {
+                AutoDetectHelper.Detect(info, out level);
+                Open(info, level);
+            }
+            else if (level == DetectMode.NoDetect)
+            {
+                m_needProcess = 0;
+            }
+            return true;
+        }
+            
+        private void ProcessDetect(SingleVideoInfo info, DetectMode level)
+        {
+            for (int i = 0; i < info.VideoLink.Count; ++i)
+            {
+                QualityInfo qInfoLocal = info.VideoLink[i];
+                if (level == DetectMode.Fast || qInfoLocal.m_protocol == Protocol.RTMP)
+                {
+                    ThreadPool.QueueUserWorkItem((o) => ProcessDetectResult(DetectorHelper.ProcessNormalDetect(qInfoLocal)) );
+                }
+                else
+                {
+                    FMMediaSourceLib.MediaSourceFile mSource = new FMMediaSourceLib.MediaSourceFile();
+                    ThreadPool.QueueUserWorkItem((o) => ProcessDetectResult(DetectorHelper.ProcessFFMpegDetect(qInfoLocal, mSource)));
+                }
+            }
+        }
+        
+        private void ProcessDetectResult(DetectorHelper.DetectResult r) 
+        {
+            lock (m_lock)
+            {
+
+                if (r.isAlive)
+                {
+                    if (m_videoInfo.m_duration == 0)
+                    {
+                        m_videoInfo.m_duration = r.duration;
+                    }
+                    if (r.QualityInfo.m_video.FrameRate == 0)
+                    {
+                        r.QualityInfo.m_video.FrameRate = 25;
+                    }
+                    if (r.QualityInfo.m_audio.SampleRate == 0)
+                    {
+                        r.QualityInfo.m_audio.SampleRate = 44100;
+                    }
+                    if (r.QualityInfo.m_audio.Channels == 0)
+                    {
+                        r.QualityInfo.m_audio.Channels = 2;
+                    }
+                    if (m_videoInfo.PreviewBitmap == null && r.preview != null)
+                    {
+                        m_videoInfo.PreviewBitmap = r.preview;
+                    }
+                    else if (!string.IsNullOrEmpty(m_videoInfo.m_thumbnail) )
+                    {
+                        m_videoInfo.PreviewBitmap = ProcessPreview(m_videoInfo.m_thumbnail, r.QualityInfo);
+                    }
+                }
+                else 
+                {
+                    m_videoInfo.VideoLink.Remove(r.QualityInfo);      
+                }
+                --m_needProcess;
+            }
+        }
+
+        private static Bitmap ProcessPreview(string url, QualityInfo qInfo)
+        {
+            HttpWebRequest req;
+            HttpWebResponse rsp = null;
+            Bitmap thumbnail = null;
+            try
+            {
+                req = GlobalSettings.HttpGen.Instance().CreateRequest(url, true);
+                rsp = GlobalSettings.HttpGen.Instance().GetResponse(req);
+            }
+            catch (System.Exception ex)
+            {
+                Logger.WarnException("Getting responce without cookie failed", ex);
+            }
+            if (rsp == null)
+            {
+                try
+                {
+                    req = GlobalSettings.HttpGen.Instance().CreateRequest(url, SerializeableCookie.Convert(qInfo.m_cookie));
+                    rsp = GlobalSettings.HttpGen.Instance().GetResponse(req);
+                }
+                catch (System.Exception ex)
+                {
+                    Logger.WarnException("Getting responce with cookie failed too", ex);
+                    return null;
+                }
+
+            }
+            try
+            {
+                using (Stream s = rsp.GetResponseStream())
+                {
+                    thumbnail = new Bitmap(s);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                Logger.WarnException("Preview building failed", ex);
+            }
+            return thumbnail;
+        }
+
+		public bool isCompleted 
+        {
+            get { return m_needProcess == 0; }
+        }
+		
+		public uint Error
+        {
+            get { return 0; }
+        }
+
+        private static readonly NLog.Logger Logger = LogManager.GetCurrentClassLogger();
+        private object m_lock = new object();
+        private SingleVideoInfo m_videoInfo;
+        private int m_needProcess = -1;
+
+    }
+}

@@ -1,0 +1,10 @@
+using Common.Tools;
+
+namespace Monetization.Payments
+{
+    public enum Currency
+    {
+        Usd,
+        Euro
+    }
+}

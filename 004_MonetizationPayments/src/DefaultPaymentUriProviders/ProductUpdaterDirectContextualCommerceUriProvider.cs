@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using Common.Tools;
+
+namespace Monetization.Payments.DefaultPaymentUriProviders
+{
+    public class ProductUpdaterDirectContextualCommerceUriProvider : IUriProvider
+    {
+        private readonly bool _isTestMode;
+        private readonly Uri _baseUri;
+        
+        public ProductUpdaterDirectContextualCommerceUriProvider(IEnvironmentProvider environmentProvider)
+        {
+            _isTestMode = environmentProvider.GetEnvironment() != ApplicationEnvironment.Production;
+            _baseUri = _isTestMode ? new Uri("http://staging-direct.dravoto.com") : new Uri("https://direct.dravoto.com");
+        }
+        
+        public Uri ProvideUri(PaymentQueryParametersModel queryParameters)
+        {
+            return ProvideContextualCommerceUri(queryParameters);
+        }
+
+        private Uri ProvideContextualCommerceUri(PaymentQueryParametersModel queryParameters)
+        {
+            var paymentAppArguments = new Dictionary<string, string>
+            {
+                { "country", queryParameters.Country },
+                { "price", queryParameters.Price },
+                { "productName", queryParameters.ProductName },
+                { "referrer", queryParameters.Referrer }
+            };
+            var queryPath = "/ContextualCommerce";
+            var fullQueryString = new FormUrlEncodedContent(paymentAppArguments).ReadAsStringAsync().Result;
+
+            var builder = new UriBuilder(_baseUri)
+            {
+                Path = queryPath,
+                Query = fullQueryString
+            };
+
+            return builder.Uri;
+        }
+    }
+}

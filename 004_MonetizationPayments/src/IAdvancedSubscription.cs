@@ -1,0 +1,8 @@
+namespace Monetization.Payments
+{
+    public interface IAdvancedSubscription
+    {
+        decimal FirstPeriodPrice { get; }
+        decimal NextPeriodPrice { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Monetization.Payments
+{
+    public interface IPaymentSessionIdProvider
+    {
+        Guid GetPaymentSessionId(Products product);
+
+        void Refresh(Products product);
+    }
+}

@@ -1,0 +1,13 @@
+namespace Monetization.Payments
+{
+    public enum OfferType
+    {
+        OneYear,
+        Unlimited,
+        SubscriptionWeek,
+        SubscriptionMonth,
+        SubscriptionSixMonths,
+        Trial,
+        Business
+    }
+}

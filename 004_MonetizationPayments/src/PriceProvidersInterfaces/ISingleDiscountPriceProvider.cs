@@ -1,0 +1,9 @@
+namespace Monetization.Payments.PriceProvidersInterfaces
+{
+    public interface ISingleDiscountPriceProvider
+    {
+        decimal GetPriceWithDiscount();
+
+        decimal GetPriceWithoutDiscount();
+    }
+}

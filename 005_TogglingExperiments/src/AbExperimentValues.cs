@@ -1,0 +1,9 @@
+namespace Toggling.Experiments
+{
+    public enum AbExperimentValues
+    {
+        A,
+        B,
+        Undefined
+    }
+}

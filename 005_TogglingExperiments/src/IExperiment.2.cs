@@ -1,0 +1,7 @@
+namespace Toggling.Experiments
+{
+    public interface IExperiment<out TVariant> : IExperiment
+    {
+        TVariant Variant { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Toggling.Experiments
+{
+    public interface IExperiment
+    {
+        bool IsFirstLaunched { get; }
+        bool IsFinished { get; }
+    }
+}

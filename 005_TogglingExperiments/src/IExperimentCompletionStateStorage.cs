@@ -1,0 +1,8 @@
+namespace Toggling.Experiments
+{
+    public interface IExperimentCompletionStateStorage
+    {
+        void SetComplete(string key);
+        bool IsCompleted(string key);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Toggling.Experiments
+{
+    public interface IExperimentFactory<out TVariant>
+    {
+        IExperiment<TVariant> GetExperiment();
+    }
+}

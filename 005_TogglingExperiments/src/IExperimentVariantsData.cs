@@ -1,0 +1,8 @@
+namespace Toggling.Experiments
+{
+    public interface IExperimentVariantsData
+    {
+        string Name { get; }
+        int Weight { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Toggling.Experiments
+{
+    public interface IRandom
+    {
+        int Next(int min, int max);
+    }
+}

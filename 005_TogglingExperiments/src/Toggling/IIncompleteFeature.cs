@@ -1,0 +1,7 @@
+namespace Toggling
+{
+    public interface IIncompleteFeature
+    {
+        bool IsEnabled { get; }
+    }
+}

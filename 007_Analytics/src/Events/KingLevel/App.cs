@@ -1,0 +1,8 @@
+namespace Analytics.Events.KingLevel
+{
+    public enum App
+    {
+        Fvc,
+        Fvd
+    }
+}

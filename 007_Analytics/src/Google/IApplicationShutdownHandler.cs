@@ -1,0 +1,5 @@
+namespace Analytics.Google {
+    public interface IApplicationShutdownHandler {
+        void HandleApplicationShutdown();
+    }
+}

@@ -1,0 +1,5 @@
+namespace Analytics.UserBehaviour {
+    public interface IElapsedTimer {
+        long GetElapsedMillis();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Tools.Crashes
+{
+    public enum CrashType
+    {
+        Auto,
+        Manual
+    }
+}

@@ -1,0 +1,14 @@
+namespace Common.Tools
+{
+    public enum YoutubeIssueTypes
+    {
+        ExtractPageRelevantDecipherFailure,
+        GetVideoInfoAuthNeeded,
+        GetVideoInfoFileNotFound,
+        GetVideoInfoLoginNotCorresponded,
+        FmtMapIsEmpty,
+        ParsingError,
+        AdaptiveFmtMapIsEmpty,
+        PlayerResponseAndFmtMapIsEmpty
+    }
+}

@@ -1,0 +1,7 @@
+namespace FMiTunesLib
+{
+    using iTunesLib; // This is the DCOM interface 
+
+    class Program
+    { }
+}

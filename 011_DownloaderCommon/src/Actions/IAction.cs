@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace DownloaderCommon.Actions
+{
+    public interface IAction: IStatefulProcess, IPlayable, IProgressable
+    {
+        List<string> TempPathes { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DownloaderCommon.Actions
+{
+    public interface IDownloadInfo: IProcessed
+    {
+        int SpeedLimit { set; }
+    }
+}

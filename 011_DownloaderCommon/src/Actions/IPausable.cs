@@ -1,0 +1,8 @@
+namespace DownloaderCommon.Actions
+{
+    public interface IPausable
+    {
+        void Pause();
+        void Resume();
+    }
+}

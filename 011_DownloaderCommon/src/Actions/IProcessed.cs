@@ -1,0 +1,10 @@
+namespace DownloaderCommon.Actions
+{
+    public interface IProcessed
+    {
+        
+        double Processed { get; }
+        double Speed { get;  }
+        
+    }
+}

@@ -1,0 +1,9 @@
+namespace DownloaderCommon.Actions
+{
+    public interface IWaitable
+    {
+        void Wait();
+
+        int Continue(int count);
+    }
+}

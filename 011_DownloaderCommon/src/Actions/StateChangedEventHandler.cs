@@ -1,0 +1,6 @@
+using DownloaderCommon.CustomEventArgs;
+
+namespace DownloaderCommon.Actions
+{
+    public delegate void StateChangedEventHandler(object sender, StateChangedEventArgs e);
+}

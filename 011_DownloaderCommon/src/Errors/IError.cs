@@ -1,0 +1,9 @@
+namespace DownloaderCommon.Errors
+{
+    public interface IError
+    {
+        uint Error { get; set; }
+
+        ErrorMessageCategory GetMessageCategory();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Net;
+
+namespace DownloaderCommon
+{
+    public interface ICurlHelper
+    {
+        string Start(string url, CookieCollection cookieCollection, bool isPrintCookiesToOut = false);
+    }
+}

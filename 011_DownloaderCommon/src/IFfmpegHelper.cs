@@ -1,0 +1,8 @@
+namespace DownloaderCommon
+{
+    public interface IFfmpegHelper
+    {
+        void Start(string format, params object[] arguments);
+
+    }
+}

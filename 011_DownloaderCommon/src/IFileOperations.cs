@@ -1,0 +1,7 @@
+namespace DownloaderCommon
+{
+    public interface IFileOperations
+    {
+        void RemoveFile(string filename);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DownloaderCommon
+{
+    public interface IMediaPathCreator
+    {
+        string CreateRandomPathInTempFolder();
+    }
+}

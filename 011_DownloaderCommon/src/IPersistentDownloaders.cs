@@ -1,0 +1,9 @@
+using MyDownloader.Core;
+
+namespace DownloaderCommon
+{
+    public interface IPersistentDownloaders
+    {
+        IDownloader GetDownloader(string videoUrl);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DownloaderCommon.ThreadSafeQueue
+{
+    public interface IQueueAction
+    {
+        void Execute();
+    }
+}

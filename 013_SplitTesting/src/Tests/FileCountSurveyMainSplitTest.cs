@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+namespace SplitTesting.Tests
+{
+    public class FileCountSurveyMainSplitTest : ISplitTest
+    {
+        public class Groups{
+            public static SplitTestGroup Enabled = new SplitTestGroup("Enabled");
+            public static SplitTestGroup Disabled = new SplitTestGroup("Disabled");
+        }
+
+        public string Identifier => "FileCountSurveyMain";
+        public string StorageKey => "fileCountSurveyMain";
+        public string PaymentParametersIdentifier => "FileCountSurveyMain";
+        public SplitTestGroup CurrentGroup { get; private set; }
+        public void Init(SplitTestGroup currentGroup)
+        {
+            CurrentGroup = currentGroup;
+        }
+
+        public IEnumerable<SplitTestGroup> TestGroups => new[] {
+Groups.Enabled, Groups.Disabled};
+    }
+}

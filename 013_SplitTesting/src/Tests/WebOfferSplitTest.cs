@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+namespace SplitTesting.Tests
+{
+    public class WebOfferSplitTest : ISplitTest
+    {
+        public class Groups{
+            public static SplitTestGroup Enabled = new SplitTestGroup("Enabled");
+            public static SplitTestGroup Disabled = new SplitTestGroup("Disabled");
+        }
+
+        public string Identifier => "WebOffer";
+        public string StorageKey => "webOffer";
+        public string PaymentParametersIdentifier => "WebOffer";
+        public SplitTestGroup CurrentGroup { get; private set; }
+        public void Init(SplitTestGroup currentGroup)
+        {
+            CurrentGroup = currentGroup;
+        }
+
+        public IEnumerable<SplitTestGroup> TestGroups => new[] {
+Groups.Enabled, Groups.Disabled};
+    }
+}

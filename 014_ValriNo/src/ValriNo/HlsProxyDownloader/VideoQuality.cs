@@ -1,0 +1,32 @@
+namespace ValriNo.HlsProxyDownloader
+{
+    public enum VideoQuality
+    {
+        Chunked,
+        High,
+        Medium,
+        Low,
+        Mobile,
+        p720,
+        p1080,
+        p480,
+        Unknown,
+        p360,
+        p240,
+        p144,
+        p1080p60,
+        p1080p30,
+        p720p60,
+        p720p30,
+        p480p60,
+        p480p30,
+        p360p60,
+        p360p30,
+        p240p60,
+        p240p30,
+        p144p60,
+        p144p30,
+        p540p30,
+        p540p60,
+    }
+}

@@ -1,0 +1,9 @@
+using GlobalSettings;
+
+namespace ValriNo
+{
+    public interface IHttpGen
+    {
+        GlobalInfo GlobalInfo { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GAnalytics.Common
+{
+    public interface IAnalyticsCollectorProvider
+    {
+        AnalyticsCollectorBase GetInstance();
+    }
+}

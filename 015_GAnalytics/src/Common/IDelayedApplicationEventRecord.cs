@@ -1,0 +1,8 @@
+namespace GAnalytics.Common
+{
+    public interface IDelayedApplicationEventRecord
+    {
+        ApplicationEvents Event { get; }
+        bool NeedToSend { get; set; }
+    }
+}

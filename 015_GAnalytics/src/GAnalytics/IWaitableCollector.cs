@@ -1,0 +1,7 @@
+namespace GAnalytics.GAnalytics
+{
+    public interface IWaitableCollector
+    {
+        void WaitWorkCompleted();
+    }
+}

@@ -1,0 +1,7 @@
+namespace GAnalytics
+{
+    public interface IWebClient
+    {
+        void Post(byte[] data);
+    }
+}

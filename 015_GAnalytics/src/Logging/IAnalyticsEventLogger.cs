@@ -1,0 +1,9 @@
+using GAnalytics.Parameters;
+
+namespace GAnalytics.Logging
+{
+    public interface IAnalyticsEventLogger
+    {
+        void Log(object sender, IParameter parameter);
+    }
+}

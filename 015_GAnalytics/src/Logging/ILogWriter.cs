@@ -1,0 +1,7 @@
+namespace GAnalytics.Logging
+{
+    public interface ILogWriter
+    {
+        void WriteLine(string str);
+    }
+}

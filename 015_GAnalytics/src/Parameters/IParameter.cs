@@ -1,0 +1,7 @@
+namespace GAnalytics.Parameters
+{
+    public interface IParameter
+    {
+        string GetEscapedString();
+    }
+}

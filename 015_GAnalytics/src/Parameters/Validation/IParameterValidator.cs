@@ -1,0 +1,7 @@
+namespace GAnalytics.Parameters.Validation
+{
+    public interface IParameterValidator<in T>
+    {
+        bool IsValid(T parameter);
+    }
+}

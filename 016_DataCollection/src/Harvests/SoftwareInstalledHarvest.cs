@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Management;
+using DataCollection.Data;
+using DataCollection.Services;
+using Microsoft.Win32;
+
+namespace DataCollection.Harvests
+{
+    public class SoftwareInstalledHarvest : Harvest
+    {
+        private readonly Regedit _regedit;
+
+        public SoftwareInstalledHarvest(Regedit regedit)
+        {
+            _regedit = regedit;
+        }
+
+        public override string Name
+        {
+            get { return "software_installed"; }
+        }
+
+        public override void Start()
+        {
+            var data = new SoftwareInstalledData();
+            data.SoftwareData = GetRate();
+
+            OnComplete(data);
+        }
+
+        public List<SoftwareData> GetRate()
+        {
+            var installedSoftWare = new List<SoftwareData>();
+
+            var regPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
+            foreach (var subKey in _regedit.GetSubKeys(RegistryHive.LocalMachine, regPath))
+            {
+                var installedSoft = _regedit.GetValue(RegistryHive.LocalMachine, regPath + @"\" + subKey, "DisplayName");
+                if (!string.IsNullOrWhiteSpace(installedSoft))
+                {
+                    installedSoftWare.Add(new SoftwareData() { Name = installedSoft });
+                }
+            }
+
+            return installedSoftWare;
+        }
+
+        private string GetData(ManagementObject obj, string name)
+        {
+            return obj[name]?.ToString();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DataCollection.Services
+{
+    public interface IConfigUriProvider
+    {
+        Uri GetConfigUri();
+    }
+}

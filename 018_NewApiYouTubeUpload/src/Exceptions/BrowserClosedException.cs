@@ -1,0 +1,11 @@
+using System;
+
+namespace NewApiYouTubeUpload.Exceptions
+{
+    public class BrowserClosedException: Exception
+    {
+        public BrowserClosedException()
+        {
+        }
+    }
+}

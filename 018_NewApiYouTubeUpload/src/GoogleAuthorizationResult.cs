@@ -1,0 +1,11 @@
+namespace NewApiYouTubeUpload
+{
+    public enum GoogleAuthorizationResult
+    {
+        Success,
+        UnknownError = 101,
+        ConnectionError = 105,
+        UploadingError,
+        DeclinedByUser
+    }
+}

@@ -1,0 +1,7 @@
+namespace NewApiYouTubeUpload
+{
+    public interface IGoogleAuthorizationProvider
+    {
+        GoogleAuthorizationResult Authorize();
+    }
+}
