@@ -1,0 +1,11 @@
+namespace Analytics
+{
+    public interface IEvent
+    {
+    }
+
+    public interface IAnalytics
+    {
+        void HandleEvent(IEvent e);
+    }
+}
