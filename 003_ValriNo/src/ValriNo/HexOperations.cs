@@ -21,10 +21,9 @@ namespace ValriNo
 
             try
             {
-                str = Uri.UnescapeDataString(hexCode);
-                // Plus signs become spaces only after unescaping, so an encoded %2B ends up as a
-                // space too, e.g. 'a%2Bb+c' gives 'a b c'.
-                str = str.Replace('+', ' ');
+                // Plus signs become spaces before unescaping, so an encoded %2B stays a plus,
+                // e.g. 'a%2Bb+c' gives 'a+b c'.
+                str = Uri.UnescapeDataString(hexCode.Replace('+', ' '));
             }
             catch
             {

@@ -790,7 +790,7 @@ namespace ValriNo
         public static double TotalBytes(string p)
         {
             double bytes = 0;
-            Match match = Regex.Match(p, @"(\d+,{0,1}\d+)*");
+            Match match = Regex.Match(p, @"(\d+,{0,1}\d*)*");
             if (match.Success)
             {
                 // The comma is a decimal separator, turned into a dot and parsed with the

@@ -13,8 +13,10 @@ namespace AlvaLin
 		public const int MPG     = 0x0000005;
 		public const int WEBM    = 0x0000006;
         public const int MKV     = 0x0000007;
+		public const int Video   = UNKNOWN;
+		public const int YouTubeDashVideo = MP4;
 
-		private int m_format;
+		public int m_format;
 
 		public static implicit operator FormatType(int type)
 		{

@@ -44,6 +44,7 @@ namespace AlvaLin
 
 		public QualityInfo AudioLink { get; set; }
 
+	    [XmlIgnore]
 	    public DashManifest DashManifest { get; set; }
 
         public int MaxVideoHeight

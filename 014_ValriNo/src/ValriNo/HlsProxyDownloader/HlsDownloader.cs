@@ -24,7 +24,7 @@ namespace ValriNo.HlsProxyDownloader
 
             foreach (var chunk in content.Chunks)
             {
-                var result = DownloadBytes(downloadUrl + chunk);
+                var result = DownloadBytes(new Uri(new Uri(downloadUrl), chunk).AbsoluteUri);
 
                 try
                 {

@@ -13,7 +13,7 @@ namespace ValriNo.HlsProxyDownloader
                 m3U8Content = new M3U8Content();
             }
 
-            var lines = data.Split('\n');
+            var lines = data.Replace("\r", "").Split('\n');
             if (lines.Any())
             {
                 if (lines[0] != "#EXTM3U")

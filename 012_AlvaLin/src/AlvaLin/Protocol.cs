@@ -1,0 +1,8 @@
+namespace AlvaLin
+{
+	public enum Protocol
+	{
+		HTTP,
+		RTMP
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace AlvaLin
+{
+	[Serializable]
+	public class RtmpConnectionInfo
+	{
+		public RtmpConnectionInfo() { }
+	}
+}

@@ -1,0 +1,7 @@
+namespace AlvaLin
+{
+	public enum SiteID
+	{
+		NotSupported
+	}
+}

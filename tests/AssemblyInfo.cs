@@ -1,0 +1,4 @@
+using Xunit;
+
+// HttpGen and other singletons are shared by the whole process.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
