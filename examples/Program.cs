@@ -11,6 +11,7 @@ namespace Examples
         public static int Main(string[] args)
         {
             RegisterCommonExamples();
+            RegisterValriNoExamples();
             if (args.Length == 0 || !Commands.ContainsKey(args[0]))
             {
                 Console.WriteLine("commands: " + string.Join(", ", Commands.Keys));
