@@ -12,6 +12,7 @@ namespace Examples
         {
             RegisterCommonExamples();
             RegisterValriNoExamples();
+            RegisterMediaExamples();
             if (args.Length == 0 || !Commands.ContainsKey(args[0]))
             {
                 Console.WriteLine("commands: " + string.Join(", ", Commands.Keys));

@@ -176,7 +176,19 @@ namespace FMiTunesLib
 
             try
             {
-                IITTrackCollection iTunesTrackCollection = iTunes.LibraryPlaylist.Tracks;
+                // Find the Playlist: its own tracks are reached through it
+                IITPlaylist foundPlaylist = null;
+                foreach (IITPlaylist playlist in iTunes.LibrarySource.Playlists)
+                {
+                    if (playlist.Name.Equals(playlistName))
+                    {
+                        foundPlaylist = playlist;
+                        break;
+                    }
+                }
+                if (foundPlaylist == null) { return State.ErrorCode.CAN_NOT_FIND_PLAYLIST; }
+
+                IITTrackCollection iTunesTrackCollection = foundPlaylist.Tracks;
                 List<string> trackNameList = new List<string>();
 
                 for (int i = 1; i <= iTunesTrackCollection.Count; i++)

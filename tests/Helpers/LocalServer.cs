@@ -26,6 +26,7 @@ namespace Tests.Helpers
                     ThreadPool.QueueUserWorkItem(_ =>
                     {
                         try { handle(context); }
+                        catch (Exception) { }
                         finally { try { context.Response.Close(); } catch (Exception) { } }
                     });
                 }

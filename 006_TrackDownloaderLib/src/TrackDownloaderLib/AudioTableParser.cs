@@ -274,7 +274,7 @@ namespace TrackDownloaderLib
 
                                                                                                 for (int m = 0; m < stscNumber; m++)
                                                                                                 {
-                                                                                                    if (k + 24 * (m + 1) >= buffer.Length) { break; }
+                                                                                                    if (k + 12 * (m + 2) >= buffer.Length) { break; }
                                                                                                     byte[] firstChunkBuf = new byte[] { buffer[k + 12 * (m + 1) + 0], buffer[k + 12 * (m + 1) + 1], buffer[k + 12 * (m + 1) + 2], buffer[k + 12 * (m + 1) + 3] };
                                                                                                     Array.Reverse(firstChunkBuf);
                                                                                                     int firstChunk = BitConverter.ToInt32(firstChunkBuf, 0);

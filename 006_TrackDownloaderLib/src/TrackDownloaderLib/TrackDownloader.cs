@@ -27,7 +27,7 @@ namespace TrackDownloaderLib
         private int totalAudioSize = 0;
         private int fullFileSize = 0;
 
-        private UInt32 trackID = (uint)TrackType.TT_AUDIO;
+        private UInt32 trackID = (uint)FM_TrackType.FM_TRACK_AUDIO;
 
         public List<int> StartPosition { get { return this.chunkOffsetArr; } }
         public List<int> ChunkSize { get { return this.chunkSizeArr; } }
