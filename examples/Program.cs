@@ -13,6 +13,7 @@ namespace Examples
             RegisterCommonExamples();
             RegisterValriNoExamples();
             RegisterMediaExamples();
+            RegisterDownloaderExamples();
             if (args.Length == 0 || !Commands.ContainsKey(args[0]))
             {
                 Console.WriteLine("commands: " + string.Join(", ", Commands.Keys));

@@ -39,12 +39,11 @@ namespace DownloaderCommon.Actions
             {
                 try
                 {
-                    var args = _formatType == FormatType.Mkv
+                    var args = _formatType == FormatType.MKV
                         ? "-i \"{0}\" -i \"{1}\" -codec copy -y -nostdin -f matroska \"{2}\""
                         : "-i \"{0}\" -i \"{1}\" -codec copy -y -nostdin -f mp4 \"{2}\"";
                     //http://ffmpeg.org/ffmpeg.html#toc-Description
-                    var command = string.Format(args, _inputVideoFile, _inputAudioFile, _outputFile);
-                    _ffmpegHelper.Start(command);
+                    _ffmpegHelper.Start(args, _inputVideoFile, _inputAudioFile, _outputFile);
                 }
                 finally
                 {

@@ -9,6 +9,10 @@ namespace DownloaderCommon.Errors
         public const uint InitializationFailed = 1 << 3 | 1 << 1;
         public const uint ConversionFailed = 1 << 3 | 1 << 1 | 1 << 0;
         public const uint Unknown = 1 << 3 | 1 << 2;
+        private const uint CantCreateDirectoryCode = 1 << 3 | 1 << 2 | 1 << 0;
+
+        // Handed out as an error (IError), so it is a ConversionError of its own.
+        public static ConversionError CantCreateDirectory => CantCreateDirectoryCode;
 
         public uint Error { get; set; }
 
@@ -17,6 +21,7 @@ namespace DownloaderCommon.Errors
             switch (Error)
             {
                 case CannotSave: return ErrorMessageCategory.CannotSave;
+                case CantCreateDirectoryCode: return ErrorMessageCategory.CannotCreateDirectory;
                 case InitializationFailed:
                 case ConversionFailed: 
                     return ErrorMessageCategory.ConversionFailed;
