@@ -14,6 +14,7 @@ namespace Examples
             RegisterValriNoExamples();
             RegisterMediaExamples();
             RegisterDownloaderExamples();
+            RegisterAnalyticsExamples();
             if (args.Length == 0 || !Commands.ContainsKey(args[0]))
             {
                 Console.WriteLine("commands: " + string.Join(", ", Commands.Keys));

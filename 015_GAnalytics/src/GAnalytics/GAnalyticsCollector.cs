@@ -10,6 +10,9 @@ namespace GAnalytics.GAnalytics
 {
     public class GAnalyticsCollector : AnalyticsCollectorBase
     {
+        // Where hits are posted; a test or a stand-in server may point it elsewhere.
+        public static Uri CollectUri { get; set; } = new Uri("https://www.google-analytics.com/collect");
+
         private readonly IWebClient _sender;
         private readonly RequiredParameters _requiredParams;
 
@@ -23,7 +26,7 @@ namespace GAnalytics.GAnalytics
                 new AnalyticsEventLogger("GAEvent", LogWriterFactory.GetInstance()))
         {
             _requiredParams = new RequiredParameters(trackingId, clientId);
-            _sender = new PostRequest(new Uri("https://www.google-analytics.com/collect"));
+            _sender = new PostRequest(CollectUri);
         }
 
         protected override void SendInternal(IParameter parameters)
