@@ -130,16 +130,16 @@ namespace Dravoto.CustomControls
         }
 
         public static readonly DependencyProperty ShowAnimationTypeProperty
-            = DependencyProperty.Register("ShowAnumationType", typeof (AnimationType), typeof (PopupMessage),
+            = DependencyProperty.Register("ShowAnumationType", typeof (AnimationType), typeof (BaseCustomWindow),
                                           new PropertyMetadata(AnimationType.None, OnShowAnimationTypeChanged));
 
         /// <summary>
-        /// Casts the instance to PopupMessage. The show storyboard for the new type replaces
+        /// Casts the instance to BaseCustomWindow. The show storyboard for the new type replaces
         /// ShowAnimation, and for None it becomes null.
         /// </summary>
         private static void OnShowAnimationTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            PopupMessage popupMessage = (PopupMessage) d;
+            BaseCustomWindow popupMessage = (BaseCustomWindow) d;
 
             var animationType = (AnimationType) e.NewValue;
 
@@ -153,7 +153,7 @@ namespace Dravoto.CustomControls
         }
 
         public static readonly DependencyProperty HideAnimationTypeProperty
-            = DependencyProperty.Register("HideAnimationType", typeof (AnimationType), typeof (PopupMessage),
+            = DependencyProperty.Register("HideAnimationType", typeof (AnimationType), typeof (BaseCustomWindow),
                                           new PropertyMetadata(AnimationType.None, OnHideAnimationTypeChanged));
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace Dravoto.CustomControls
         /// </summary>
         private static void OnHideAnimationTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            PopupMessage popupMessage = (PopupMessage) d;
+            BaseCustomWindow popupMessage = (BaseCustomWindow) d;
             var animationType = (AnimationType) e.NewValue;
             popupMessage.HideAnimation = popupMessage.GetAnimation(animationType, AnimationUsage.HideWindow);
         }

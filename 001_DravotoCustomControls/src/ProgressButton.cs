@@ -63,7 +63,7 @@ namespace Dravoto.CustomControls
                 if (control.EllipseProgress != null)
                 {
                     control.MaxProgress = (double)e.NewValue;
-                    control.Progress = control.Progress;
+                    OnProgressPropertyChanged(control, new DependencyPropertyChangedEventArgs(ProgressProperty, control.Progress, control.Progress));
                 }
             }
         }

@@ -511,7 +511,7 @@ namespace Dravoto.CustomControls
           var tempMoveToItems = Math.Floor(Math.Abs(_widthToScroll/ItemWidth));
           int multiplyer = _widthToScroll > 0 ? 1 : -1;
           _widthToScroll -= ItemWidth*tempMoveToItems*multiplyer;
-          int tempIndex = (int) (ItemWidth*tempMoveToItems*multiplyer);
+          int tempIndex = (int) (tempMoveToItems*multiplyer);
           LeftItemIndex += tempIndex;
           RightItemIndex += tempIndex;
         }
@@ -527,7 +527,7 @@ namespace Dravoto.CustomControls
           var tempMoveToItems = Math.Floor(Math.Abs(_widthToScroll/ItemWidth));
           int multiplyer = _widthToScroll > 0 ? 1 : -1;
           _widthToScroll -= ItemWidth*tempMoveToItems*multiplyer;
-          int tempIndex = (int) (ItemWidth*tempMoveToItems*multiplyer);
+          int tempIndex = (int) (tempMoveToItems*multiplyer);
           LeftItemIndex += tempIndex;
           RightItemIndex += tempIndex;
         }
@@ -596,7 +596,7 @@ namespace Dravoto.CustomControls
       {
         RightScrollButton.IsEnabled = false;
         _velocity = BaseVelocity;
-        int rightItemOffset = ItemsCount - RightItemIndex;
+        int rightItemOffset = ItemsCount - RightItemIndex - 1;
         _widthToScroll -= ItemWidth*rightItemOffset;
         _timer.Start();
       }

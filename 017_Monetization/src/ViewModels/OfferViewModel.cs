@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using Common.Commands;
+using Dravoto.CustomControls.Commands;
 using Monetization.Model;
 using Monetization.Payments;
 using Monetization.Services.TextProviders.PackFeatures;

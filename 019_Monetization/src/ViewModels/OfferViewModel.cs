@@ -13,7 +13,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
-using Common.Commands;
+using Dravoto.CustomControls.Commands;
 using Common.ViewModels;
 using Monetization.Payments;
 using Monetization.Services.TextProviders.PackFeatures;

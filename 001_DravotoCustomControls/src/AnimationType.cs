@@ -1,0 +1,15 @@
+namespace Dravoto.CustomControls
+{
+    public enum AnimationType
+    {
+        None,
+        OpacityOnly,
+        OpacityResize
+    }
+
+    public enum AnimationUsage
+    {
+        ShowWindow,
+        HideWindow
+    }
+}
