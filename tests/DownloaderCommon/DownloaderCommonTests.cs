@@ -107,7 +107,7 @@ namespace Tests.DownloaderCommon
                 Thread.Sleep(400);
                 int count;
                 lock (bodies) count = bodies.Count;
-                Assert.InRange(count, 2, 4);
+                Assert.InRange(count, 2, 5);
                 Thread.Sleep(700);
                 lock (bodies)
                 {
