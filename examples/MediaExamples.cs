@@ -32,7 +32,10 @@ namespace Examples
                 var processor = new iTunesProcessor();
                 Console.WriteLine($"initialize: {processor.initialize()}");
                 Console.WriteLine($"createPlaylist: {processor.createPlaylist(args[1])}");
-                Console.WriteLine($"addTrack: {processor.addTrack(args[0], args[1])}");
+                var added = processor.addTrack(args[0], args[1]);
+                Console.WriteLine($"addTrack: {added}");
+                if (added != FMiTunesLib.State.ErrorCode.ALL_RIGHT)
+                    return;
                 string[] names = null;
                 processor.getPlaylistNames(ref names);
                 Console.WriteLine("playlists: " + string.Join(", ", names));

@@ -15,6 +15,7 @@ namespace Examples
             RegisterMediaExamples();
             RegisterDownloaderExamples();
             RegisterAnalyticsExamples();
+            RegisterDataCollectionExamples();
             if (args.Length == 0 || !Commands.ContainsKey(args[0]))
             {
                 Console.WriteLine("commands: " + string.Join(", ", Commands.Keys));

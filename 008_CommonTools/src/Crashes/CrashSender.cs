@@ -12,10 +12,13 @@ namespace Common.Tools.Crashes
             get
             {
                 return _environmentProvider?.GetEnvironment() == ApplicationEnvironment.Staging ? 
-                    @"https://staging-crashreport.vendor.example/reports.php" : 
-                    @"https://crashreport.vendor.example/reports.php";
+                    StagingReportsUrl : 
+                    ProductionReportsUrl;
             }
         }
+
+        public static string StagingReportsUrl { get; set; } = @"https://staging-crashreport.vendor.example/reports.php";
+        public static string ProductionReportsUrl { get; set; } = @"https://crashreport.vendor.example/reports.php";
 
         private readonly HttpClient _httpClient;
         private readonly string _userId;

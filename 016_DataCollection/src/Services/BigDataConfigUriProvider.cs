@@ -5,6 +5,9 @@ namespace DataCollection.Services
 {
     public class BigDataConfigUriProvider : IConfigUriProvider
     {
+        public static string ReleaseBaseUri { get; set; } = "https://telemetry.vendor.example";
+        public static string TestBaseUri { get; set; } = "http://telemetry-test.vendor.example";
+
         private readonly IEnvironmentProvider _environmentProvider;
 
         public BigDataConfigUriProvider(IEnvironmentProvider environmentProvider)
@@ -13,9 +16,9 @@ namespace DataCollection.Services
         }
         public Uri GetConfigUri()
         {
-            var baseUri = _environmentProvider.GetEnvironment() == ApplicationEnvironment.Release
-                ? "https://telemetry.vendor.example"
-                : "http://telemetry-test.vendor.example";
+            var baseUri = _environmentProvider.GetEnvironment() == ApplicationEnvironment.Production
+                ? ReleaseBaseUri
+                : TestBaseUri;
 
             return new Uri($"{baseUri}/api/v1.0/EnvironmentEvents/config");
         }

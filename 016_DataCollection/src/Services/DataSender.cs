@@ -45,12 +45,14 @@ namespace DataCollection.Services
                 stream.Write(buffer, 0, buffer.Length);
                 stream.Close();
 
-                var webResponse = wr.GetResponse();
-                if (webResponse is HttpWebResponse)
-                    return (webResponse as HttpWebResponse).StatusCode;
+                using (var webResponse = wr.GetResponse())
+                {
+                    if (webResponse is HttpWebResponse)
+                        return (webResponse as HttpWebResponse).StatusCode;
 
-                using (var response = webResponse.GetResponseStream())
-                    return response != null ? HttpStatusCode.OK : HttpStatusCode.BadRequest;
+                    using (var response = webResponse.GetResponseStream())
+                        return response != null ? HttpStatusCode.OK : HttpStatusCode.BadRequest;
+                }
             }
         }
     }
