@@ -16,6 +16,7 @@ namespace Examples
             RegisterDownloaderExamples();
             RegisterAnalyticsExamples();
             RegisterDataCollectionExamples();
+            RegisterUploadExamples();
             if (args.Length == 0 || !Commands.ContainsKey(args[0]))
             {
                 Console.WriteLine("commands: " + string.Join(", ", Commands.Keys));

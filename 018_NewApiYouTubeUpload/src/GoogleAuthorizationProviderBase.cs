@@ -2,12 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Auth.OAuth2.Flows;
 using Google.Apis.Auth.OAuth2.Responses;
 using NewApiYouTubeUpload.Exceptions;
+using Newtonsoft.Json.Linq;
 
 namespace NewApiYouTubeUpload
 {
@@ -21,6 +23,16 @@ namespace NewApiYouTubeUpload
         private readonly Action<string> _launchBrowserMethod;
 
         private const string _clientSecrets = @"{""installed"":{""client_id"":""YOUR_CLIENT_ID.apps.googleusercontent.com"",""auth_uri"":""https://accounts.google.com/o/oauth2/auth"",""token_uri"":""https://accounts.google.com/o/oauth2/token"",""auth_provider_x509_cert_url"":""https://www.googleapis.com/oauth2/v1/certs"",""client_secret"":""YOUR_CLIENT_SECRET"",""redirect_uris"":[""urn:ietf:wg:oauth:2.0:oob"",""http://localhost""]}}";
+
+        /// <summary>
+        /// The client secrets; their auth_uri and token_uri (and the revoke address beside it) are the sign-in server.
+        /// </summary>
+        public static string ClientSecretsJson { get; set; } = _clientSecrets;
+
+        /// <summary>
+        /// The host pinged to check the network.
+        /// </summary>
+        public static string ReachabilityHost { get; set; } = "youtube.com";
 
         /// <summary>
         /// Gets the scopes.
@@ -118,10 +130,14 @@ namespace NewApiYouTubeUpload
 
             try
             {
-                PingReply reply = ping.Send("youtube.com", timeout, buffer, options);
+                PingReply reply = ping.Send(ReachabilityHost, timeout, buffer, options);
                 return (reply != null && reply.Status == IPStatus.Success);
             }
             catch (PingException)
+            {
+                return false;
+            }
+            catch (SocketException)
             {
                 return false;
             }
@@ -139,17 +155,31 @@ namespace NewApiYouTubeUpload
 
         private UserCredential RetrieveUserCredential()
         {
-            using (Stream stream = GenerateStreamFromString(_clientSecrets))
+            using (Stream stream = GenerateStreamFromString(ClientSecretsJson))
             {
-                GoogleWebAuthorizationBroker.LaunchBrowserMethod = _launchBrowserMethod;
+                var installed = JObject.Parse(ClientSecretsJson)["installed"];
+                var tokenUri = (string)installed["token_uri"];
+                var initializer = new FlowInitializer((string)installed["auth_uri"], tokenUri,
+                    new Uri(new Uri(tokenUri), "revoke").ToString())
+                {
+                    ClientSecrets = GoogleClientSecrets.Load(stream).Secrets
+                };
 
                 _userCredential =
-                    GoogleWebAuthorizationBroker.AuthorizeAsync(GoogleClientSecrets.Load(stream).Secrets, Scopes,
+                    GoogleWebAuthorizationBroker.AuthorizeAsync(initializer, Scopes,
                         "user",
-                        CancellationToken.None, null).Result;
+                        CancellationToken.None, null, new LaunchBrowserCodeReceiver(_launchBrowserMethod)).Result;
             }
 
             return _userCredential;
+        }
+
+        private class FlowInitializer : GoogleAuthorizationCodeFlow.Initializer
+        {
+            public FlowInitializer(string authorizationServerUrl, string tokenServerUrl, string revokeTokenUrl)
+                : base(authorizationServerUrl, tokenServerUrl, revokeTokenUrl)
+            {
+            }
         }
     }
 }

@@ -148,17 +148,18 @@ namespace NewApiYouTubeUpload
             switch (progress.Status)
             {
                 case UploadStatus.Uploading:
+                case UploadStatus.Completed:
                     ProgressChanged?.Invoke(CalculatePercentage(progress.BytesSent));
                     break;
                 case UploadStatus.Failed:
-                    if (!(progress.Exception is TaskCanceledException))
+                    if (!(progress.Exception is OperationCanceledException))
                     {
                         System.Console.WriteLine("An error prevented the upload from completing.\n{0}", progress.Exception);
                         _fileSize = 0;
+                        Cancel();
+                        UploadFailed?.Invoke();
                     }
 
-                    Cancel();
-                    UploadFailed?.Invoke();
                     break;
             }
         }

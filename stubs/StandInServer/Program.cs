@@ -11,6 +11,7 @@
 //   POST /reports.php
 //                   the crash-report endpoint: keeps and prints the report, answers 200.
 //   GET  /recorded  what was kept so far, one hit a line.
+// The sign-in and video upload routes are in GoogleRoutes.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +23,7 @@ using System.Web;
 
 namespace StandInServer
 {
-    public static class Program
+    public static partial class Program
     {
         static readonly byte[] Pixel = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
 
@@ -96,7 +97,7 @@ namespace StandInServer
             {
                 lock (Recorded) Write(context, Encoding.UTF8.GetBytes(string.Join("\n", Recorded)), "text/plain; charset=utf-8");
             }
-            else
+            else if (!HandleGoogle(context))
             {
                 context.Response.StatusCode = 404;
             }

@@ -15,15 +15,8 @@ namespace Tests.DataCollection
 {
     public class DataCollectionTests
     {
-        static readonly string ConfigFile = Path.Combine(Path.GetTempPath(), "telemetry-config-test.json");
-        static readonly string Server = StartStandIn();
-
-        static string StartStandIn()
-        {
-            var port = LocalServer.FreePort();
-            StandInServer.Program.Start(port, ConfigFile);
-            return $"http://127.0.0.1:{port}";
-        }
+        static readonly string ConfigFile = StandIn.ConfigFile;
+        static readonly string Server = StandIn.Url;
 
         class Production : Common.Tools.IEnvironmentProvider
         {
