@@ -17,6 +17,7 @@ namespace Examples
             RegisterAnalyticsExamples();
             RegisterDataCollectionExamples();
             RegisterUploadExamples();
+            RegisterPaymentExamples();
             if (args.Length == 0 || !Commands.ContainsKey(args[0]))
             {
                 Console.WriteLine("commands: " + string.Join(", ", Commands.Keys));

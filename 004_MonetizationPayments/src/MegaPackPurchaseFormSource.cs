@@ -43,6 +43,11 @@ namespace Monetization.Payments
         FromDvdFormatProperties = 28,
         FromDvdNotificationPopup = 29,
         FromDvdMenu = 30,
-        FromDvdBanner = 31
+        FromDvdBanner = 31,
+
+        FromDvdOfferwall = 32,
+        Dvd = 33,
+        DvdAutoClick = 34,
+        DvdPasted = 35
     }
 }

@@ -30,6 +30,8 @@ namespace Monetization.Payments
                     return "SubscriptionWeek";
                 case OfferType.Business:
                     return "Business";
+                case OfferType.Trial:
+                    return "Trial";
                 default:
                     throw new ArgumentOutOfRangeException("offerType", offerType, null);
             }
@@ -51,6 +53,8 @@ namespace Monetization.Payments
                     return "one_week";
                 case OfferType.Business:
                     return "business";
+                case OfferType.Trial:
+                    return "trial";
                 default:
                     throw new ArgumentOutOfRangeException("offerType", offerType, null);
             }

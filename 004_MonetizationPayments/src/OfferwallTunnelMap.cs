@@ -24,8 +24,7 @@ namespace Monetization.Payments
 
         public void AllTracksRemoved()
         {
-            if (Tunnel == OfferwallTunnel.DvdOffer)
-                _dvdTracksAdded = 0;
+            _dvdTracksAdded = 0;
         }
 
         public void TrackRemoved(MediaFormat mediaFormat)

@@ -26,6 +26,9 @@ namespace Monetization.Payments
         private readonly IAdvancedSubscription _advancedSubscription;
         private string _referrer;
 
+        public static Uri ProductionUri { get; set; } = new Uri($"https://paddlepayments.example");
+        public static Uri StagingUri { get; set; } = new Uri($"https://staging-paddlepayments.example");
+
         public PaddlePayment(IWebPaymentAnalyticsSender webPaymentAnalyticsSender, IEnvironmentProvider environmentProvider, string productId, string userCountry, IUriProvider uriProvider, IAnalytics analytics, HttpClient httpClient, IAdvancedSubscription advancedSubscription) :
             base(webPaymentAnalyticsSender)
         {
@@ -42,8 +45,8 @@ namespace Monetization.Payments
         {
             var paddleMicroservicePart = "api/v1/PaymentUrl";
             var paddleMicroserviceUri = _environmentProvider.GetEnvironment() == ApplicationEnvironment.Production
-                ? new Uri($"https://paddlepayments.example")
-                : new Uri($"https://staging-paddlepayments.example");
+                ? ProductionUri
+                : StagingUri;
             var url = $"{paddleMicroserviceUri}{paddleMicroservicePart}";
             
             var cultureInfo = (CultureInfo) CultureInfo.InvariantCulture.Clone();

@@ -153,6 +153,22 @@ namespace Monetization.Payments
                 {
                     return "dvd_menu";
                 }
+                case MegaPackPurchaseFormSource.FromDvdOfferwall:
+                {
+                    return "dvd_offerwall";
+                }
+                case MegaPackPurchaseFormSource.Dvd:
+                {
+                    return "dvd";
+                }
+                case MegaPackPurchaseFormSource.DvdAutoClick:
+                {
+                    return "dvd_auto_click";
+                }
+                case MegaPackPurchaseFormSource.DvdPasted:
+                {
+                    return "dvd_pasted";
+                }
                 default:
                     throw new ArgumentOutOfRangeException("purchaseFormSource", purchaseFormSource, null);
             }

@@ -14,8 +14,8 @@ namespace Monetization.Payments
 {
     public class ServerSuppliedPayPalPayment : WebPayment
     {
-        private readonly string UrlBase = "https://payments.dravoto.com/api/PaymentUrl?api_version=2&price={0}&country={1}&custom={2}&product_name={3}&currency={4}";
-        private readonly string UrlBaseStaging = "https://staging-payments.dravoto.com/api/PaymentUrl?api_version=2&price={0}&country={1}&custom={2}&product_name={3}&currency={4}";
+        public static string UrlBase { get; set; } = "https://payments.dravoto.com/api/PaymentUrl?api_version=2&price={0}&country={1}&custom={2}&product_name={3}&currency={4}";
+        public static string UrlBaseStaging { get; set; } = "https://staging-payments.dravoto.com/api/PaymentUrl?api_version=2&price={0}&country={1}&custom={2}&product_name={3}&currency={4}";
 
         private readonly string _productId;
         private readonly decimal _paymentAmount;

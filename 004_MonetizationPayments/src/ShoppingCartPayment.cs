@@ -60,8 +60,7 @@ namespace Monetization.Payments
 
         private static string ConvertToBase64Json(object additionalData)
         {
-            var additionalDataJson = JsonConvert.SerializeObject(additionalData);
-            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(additionalDataJson));
+            return ObjectToBase64EncodedJsonSerializator.Serialize(additionalData);
         }
     }
 }

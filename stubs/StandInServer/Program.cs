@@ -11,7 +11,7 @@
 //   POST /reports.php
 //                   the crash-report endpoint: keeps and prints the report, answers 200.
 //   GET  /recorded  what was kept so far, one hit a line.
-// The sign-in and video upload routes are in GoogleRoutes.cs.
+// The sign-in and video upload routes are in GoogleRoutes.cs, the payment routes in PaymentRoutes.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -97,7 +97,7 @@ namespace StandInServer
             {
                 lock (Recorded) Write(context, Encoding.UTF8.GetBytes(string.Join("\n", Recorded)), "text/plain; charset=utf-8");
             }
-            else if (!HandleGoogle(context))
+            else if (!HandleGoogle(context) && !HandlePayments(context))
             {
                 context.Response.StatusCode = 404;
             }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using Common.ApplicationSettings;
+using Common;
 using Common.Tools;
 
 namespace Monetization.Payments.DefaultPaymentUriProviders

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.Tools;
-using Common.Tools.Utils;
+using System.Web;
 
 namespace Monetization.Payments.DefaultPaymentUriProviders
 {

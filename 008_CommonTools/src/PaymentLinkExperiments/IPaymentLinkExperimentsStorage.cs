@@ -1,0 +1,9 @@
+namespace Common.Tools.PaymentLinkExperiments
+{
+    public interface IPaymentLinkExperimentsStorage
+    {
+        bool Contains(string productName);
+        string GetExperimentValue(string productName);
+        void SaveExperiment(string productName, string experimentValue);
+    }
+}
