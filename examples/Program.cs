@@ -18,6 +18,7 @@ namespace Examples
             RegisterDataCollectionExamples();
             RegisterUploadExamples();
             RegisterPaymentExamples();
+            RegisterPackExamples();
             if (args.Length == 0 || !Commands.ContainsKey(args[0]))
             {
                 Console.WriteLine("commands: " + string.Join(", ", Commands.Keys));

@@ -190,7 +190,7 @@ namespace Monetization.Packs
             {
                 _triggersStack.Push(trigger);
                 var parametrizedTrigger = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(parametrizedTrigger, parameters);
+                _stateMachine.Fire(parametrizedTrigger, (object)parameters);
             }
             catch(InvalidOperationException ex)
             {
@@ -306,7 +306,7 @@ namespace Monetization.Packs
         /// </summary>
         public string ExportToDotGraph()
         {
-            return _stateMachine.ToDotGraph();
+            return Stateless.Graph.UmlDotGraph.Format(_stateMachine.GetInfo());
         }
     }
 

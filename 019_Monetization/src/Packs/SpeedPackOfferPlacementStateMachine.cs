@@ -75,6 +75,7 @@ namespace Monetization.Packs
 
         private void SetAdditionalPaymentParameter()
         {
+            _parametersBuilder.SetAdditionalParameter(OneClickPurchaseSourceKey, CurrentPlacement.ToAnalyticsString());
         }
     }
 }
