@@ -16,6 +16,16 @@ namespace Monetization.Payments
 
         ConversionPremium,
 
-        FvdRemoveBranding
+        FvdRemoveBranding,
+        Message,
+        MessageTest,
+        MessageWelcome,
+        MessageSale10,
+        MessageSale20,
+        MessageSale30,
+        MessageSale40,
+        MessageSale50,
+        Message3Months,
+        MessageDiscountDtp
     }
 }

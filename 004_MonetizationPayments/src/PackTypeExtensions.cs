@@ -34,6 +34,26 @@ namespace Monetization.Payments
                     return "premium_conversion";
                 case PackType.FvdRemoveBranding:
                     return "fvd_remove_branding";
+                case PackType.Message:
+                    return "message";
+                case PackType.MessageTest:
+                    return "message_test";
+                case PackType.MessageWelcome:
+                    return "message_welcome";
+                case PackType.MessageSale10:
+                    return "message_sale_10";
+                case PackType.MessageSale20:
+                    return "message_sale_20";
+                case PackType.MessageSale30:
+                    return "message_sale_30";
+                case PackType.MessageSale40:
+                    return "message_sale_40";
+                case PackType.MessageSale50:
+                    return "message_sale_50";
+                case PackType.Message3Months:
+                    return "message_3_months";
+                case PackType.MessageDiscountDtp:
+                    return "message_discount_dtp";
                 default:
                     throw new ArgumentOutOfRangeException(nameof(packType), packType, null);
             }

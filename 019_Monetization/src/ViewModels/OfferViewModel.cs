@@ -14,7 +14,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using Dravoto.CustomControls.Commands;
-using Common.ViewModels;
 using Monetization.Payments;
 using Monetization.Services.TextProviders.PackFeatures;
 using Monetization.Services.TextProviders.PackForms;
@@ -90,20 +89,20 @@ namespace Monetization.ViewModels
             Offers = offersArray;
             // Sets a first selection, or null when no Message offer exists. The IsVisible
             // assignment at the end selects it again through SelectedOfferType.
-            SelectedOffer = Offers.FirstOrDefault(o => o.Type == OfferType.Message);
+            SelectedOffer = Offers.FirstOrDefault(o => o.Type == OfferType.Unlimited);
             PayPalButtonText = formsTextProvider.PayPalButtonText;
             PayWithCardButtonText = formsTextProvider.PayWithCardButtonText;
             // The main list always holds the NonCommercialMessage features, whichever offer is
             // selected later.
-            PackFeatures = offerFeatureProvider.Provide(OfferType.NonCommercialMessage, _offerwallTunnel);
+            PackFeatures = offerFeatureProvider.Provide(OfferType.Unlimited, _offerwallTunnel);
             ExtraFeaturesTitleLabelText = formsTextProvider.ExtraFeaturesTitle;
             // The three extra lists are filled only when this split test reports its Enabled
             // group; otherwise they stay null.
             if ((bool)SplitTests.Get<BusinessOffer299SplitTest>().AddedAndRolledWith(BusinessOffer299SplitTest.Groups.Enabled))
             {
-                BusinessPackFeatures = offerFeatureProvider.Provide(OfferType.BusinessMessage, _offerwallTunnel);
-                NonCommercialPackFeatures = offerFeatureProvider.Provide(OfferType.MessageMonth3, _offerwallTunnel);
-                ShortListPackFeatures = offerFeatureProvider.Provide(OfferType.NonCommercialMessage, _offerwallTunnel);
+                BusinessPackFeatures = offerFeatureProvider.Provide(OfferType.Business, _offerwallTunnel);
+                NonCommercialPackFeatures = offerFeatureProvider.Provide(OfferType.SubscriptionMonth, _offerwallTunnel);
+                ShortListPackFeatures = offerFeatureProvider.Provide(OfferType.Unlimited, _offerwallTunnel);
             }
             TitleLabelText = formsTextProvider.PurchaseBodyTopText;
             // Only the first offer's pack is checked. With no offers the pack is null and the
@@ -163,7 +162,7 @@ namespace Monetization.ViewModels
                 // made before it was hidden is not kept.
                 if (_isVisible)
                 {
-                    SelectedOfferType = OfferType.Message;
+                    SelectedOfferType = OfferType.Unlimited;
                 }
 
                 // Hiding clears the busy flag, so a payment started before the panel closed does
@@ -335,16 +334,16 @@ namespace Monetization.ViewModels
         {
             switch (type)
             {
-                case OfferType.BusinessMessage:
+                case OfferType.Business:
                     DescriptionLabelText = _formsTextProvider.BusinessPackSubheader;
                     break;
-                case OfferType.Message:
+                case OfferType.Unlimited:
                     DescriptionLabelText = _formsTextProvider.DescriptionTextForUnlimitedOffer;
                     break;
-                case OfferType.MessageWeek:
+                case OfferType.SubscriptionWeek:
                     DescriptionLabelText = _formsTextProvider.DescriptionTextForWeekSubscriptionOffer;
                     break;
-                case OfferType.MessageMonth3:
+                case OfferType.SubscriptionMonth:
                     DescriptionLabelText = _formsTextProvider.DescriptionTextForMonthSubscriptionOffer;
                     break;
                 default:
