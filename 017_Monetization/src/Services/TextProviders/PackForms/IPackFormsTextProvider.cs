@@ -75,6 +75,8 @@ namespace Monetization.Services.TextProviders.PackForms
 			Resources.Monetization.DescriptionTextForUnlimitedOffer;
 
 		public string BusinessPackSubheader { get; protected set; } = Resources.Monetization.BusinessPackSubheader;
+
+		public string ExtraFeaturesTitle { get; protected set; } = Resources.Monetization.FVCMegaPackNewDesignExtraFeaturesTitle;
 	}
 
 	public class ConversionPremiumPackFormsTextProvider : PackFormsTextProviderBase

@@ -1,0 +1,7 @@
+namespace Monetization.Services.TextProviders.InApp
+{
+	public interface IInAppPaymentTextProvider
+	{
+		string Title { get; }
+	}
+}

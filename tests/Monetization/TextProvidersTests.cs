@@ -1,0 +1,42 @@
+using System;
+using System.Linq;
+using Monetization.Packs;
+using Monetization.Services.TextProviders.InApp;
+using Monetization.Services.TextProviders.KingLevel;
+using Monetization.Services.TextProviders.PackForms;
+using Monetization.Services.TextProviders.PackInstalled;
+using Xunit;
+
+namespace Tests.Monetization
+{
+    public class TextProvidersTests
+    {
+        static T[] All<T>() => typeof(BasePack).Assembly.GetTypes()
+            .Where(t => typeof(T).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t.GetConstructor(Type.EmptyTypes) != null)
+            .Select(t => (T)Activator.CreateInstance(t)).ToArray();
+
+        [Fact]
+        public void Pack_form_installed_king_level_and_in_app_providers_give_their_texts()
+        {
+            var forms = All<IPackFormsTextProvider>();
+            Assert.Equal(6, forms.Length);
+            Assert.All(forms, f => Assert.False(string.IsNullOrEmpty(f.PurchaseHeader + f.PurchaseBodyTopText + f.PayPalButtonText)));
+            Assert.All(forms, f => Assert.Equal("Extra features", f.ExtraFeaturesTitle));
+            var trial = new MegaPackEverywhereTrialFormsTextProvider();
+            Assert.Equal(new[] { "Buy the Mega Pack", "Trial", "Subscription", "Lifetime", "For business and commercial use" },
+                new[] { trial.PurchaseHeader, trial.DescriptionTextForWeekSubscriptionOffer, trial.DescriptionTextForMonthSubscriptionOffer, trial.DescriptionTextForUnlimitedOffer, trial.BusinessPackSubheader });
+            Assert.Null(trial.PurchaseBodyAdditionalDescriptionText);
+
+            var installed = All<IPackInstalledTextProvider>();
+            Assert.All(installed, i => Assert.False(string.IsNullOrEmpty(i.PackInstalledWindowTitle) || string.IsNullOrEmpty(i.PackInstalledWindowText) || string.IsNullOrEmpty(i.PackInstalledButtonText)));
+            var gold = new GoldPackInstalledTextProvider();
+            Assert.Equal(new[] { "Gold Pack installed", "The Gold Pack was installed successfully.", "OK" },
+                new[] { gold.PackInstalledWindowTitle, gold.PackInstalledWindowText, gold.PackInstalledButtonText });
+
+            var king = new KingLevelFormsTextProvider();
+            Assert.Equal(new[] { "Download in high quality", "Convert to MP3 and AVI", "No branding", "Free updates" }, king.KingPackFeatures);
+            Assert.Equal("Buy", king.PayWithCardButtonText);
+            Assert.Equal("Install the Web Pack", new WebPackInAppPaymentTextProvider().Title);
+        }
+    }
+}
