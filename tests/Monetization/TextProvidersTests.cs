@@ -3,6 +3,7 @@ using System.Linq;
 using Monetization.Packs;
 using Monetization.Services.TextProviders.InApp;
 using Monetization.Services.TextProviders.KingLevel;
+using Monetization.Services.TextProviders.PackFeatures;
 using Monetization.Services.TextProviders.PackForms;
 using Monetization.Services.TextProviders.PackInstalled;
 using Xunit;
@@ -37,6 +38,25 @@ namespace Tests.Monetization
             Assert.Equal(new[] { "Download in high quality", "Convert to MP3 and AVI", "No branding", "Free updates" }, king.KingPackFeatures);
             Assert.Equal("Buy", king.PayWithCardButtonText);
             Assert.Equal("Install the Web Pack", new WebPackInAppPaymentTextProvider().Title);
+        }
+
+        [Fact]
+        public void Speed_up_foundling_features_and_their_business_full_and_short_lists()
+        {
+            var provider = new MegaPackSpeedUpFoundlingFeaturesTextProvider();
+            Assert.Equal(7, provider.PackFeatures.Count);
+            Assert.Equal(new[] { true, true, true, true, false, false, false }, provider.PackFeatures.Select(f => f.IsHighlighted));
+            Assert.Equal("Convert DVDs", provider.PackFeatures[0].FeatureText);
+
+            var business = provider.GetBusinessFeatures();
+            Assert.Equal("Commercial use license", business[0].FeatureText);
+            Assert.True(business.All(f => f.IsHighlighted) && business.Count == 8);
+            var full = provider.GetFullStandartFeatures();
+            Assert.Equal(new[] { "Convert DVDs", "Commercial use license" }, new[] { full.First().FeatureText, full.Last().FeatureText });
+            Assert.Equal(7, full.Count(f => f.IsHighlighted));
+            var shortList = provider.GetShortListFeatures();
+            Assert.Equal(new[] { true, true, true, true, false, false, false, false }, shortList.Select(f => f.IsHighlighted));
+            Assert.False(provider.PackFeatures[4].IsHighlighted);
         }
     }
 }
