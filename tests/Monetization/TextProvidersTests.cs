@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using Monetization.Packs;
+using Monetization.Payments;
+using Monetization.Services.TextProviders.AdditionalItems;
 using Monetization.Services.TextProviders.InApp;
 using Monetization.Services.TextProviders.KingLevel;
 using Monetization.Services.TextProviders.PackFeatures;
@@ -38,6 +40,18 @@ namespace Tests.Monetization
             Assert.Equal(new[] { "Download in high quality", "Convert to MP3 and AVI", "No branding", "Free updates" }, king.KingPackFeatures);
             Assert.Equal("Buy", king.PayWithCardButtonText);
             Assert.Equal("Install the Web Pack", new WebPackInAppPaymentTextProvider().Title);
+        }
+
+        [Fact]
+        public void AdditionalItemTextProviderFactory_gives_each_add_on_its_texts_and_refuses_other_products()
+        {
+            var factory = new AdditionalItemTextProviderFactory();
+            var texts = new[] { Products.ProgramActivationKey, Products.DownloadInsuranceService, Products.TechnicalSupport }
+                .Select(p => factory.GetTextProvider(p)).Select(t => t.Title + ": " + t.Description);
+            Assert.Equal(new[] { "Program activation key: Your activation key, sent by e-mail.", "Download insurance: Download your purchase again at any time.",
+                "Technical support: Help from our support team." }, texts);
+            Assert.Equal("product MegaPackEverywhereUnlimited is not additional item!",
+                Assert.Throws<ArgumentException>(() => factory.GetTextProvider(Products.MegaPackEverywhereUnlimited)).Message);
         }
 
         [Fact]
