@@ -1,6 +1,9 @@
 using System;
+using Common.Services;
 using Common.Tools.License;
 using Monetization.Packs;
+using Monetization.Payments;
+using Monetization.Services.TextProviders.PackFeatures;
 using Stubs.License;
 
 namespace Examples
@@ -23,6 +26,22 @@ namespace Examples
                 Console.WriteLine($"licence {license.Key ?? "none"}: valid {license.IsKeyValid()}, expired {license.IsKeyExpired()}, " +
                                   $"blacklisted {license.IsKeyBlacklisted()}, on another PC {license.IsKeyActivatedOnAnotherPC()}");
             };
+
+            // features <offer-type> <tunnel>: prints the feature lines of that offer kind on that route, as
+            // OfferFeatureProvider gives them with no file-count survey detected; a star marks a highlighted line
+            Commands["features"] = args =>
+            {
+                var provider = new OfferFeatureProvider(new NoFileCountSurvey());
+                var features = provider.Provide((OfferType)Enum.Parse(typeof(OfferType), args[0], true),
+                    (OfferwallTunnel)Enum.Parse(typeof(OfferwallTunnel), args[1], true));
+                foreach (var feature in features)
+                    Console.WriteLine((feature.IsHighlighted ? "* " : "  ") + feature.FeatureText);
+            };
+        }
+
+        class NoFileCountSurvey : IFileCountSurveyDetector
+        {
+            public bool IsMultipleFilesSurveyDetect() => false;
         }
 
         class MemoryLicenseStorage : ILicenseStorage

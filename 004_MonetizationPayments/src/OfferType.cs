@@ -8,6 +8,16 @@ namespace Monetization.Payments
         SubscriptionMonth,
         SubscriptionSixMonths,
         Trial,
-        Business
+        Business,
+        ClickToTrialOneDollar,
+        Subscription20Percent,
+        EducationalDiscount,
+        LifetimeSoftbounceTrial,
+        LifetimeSoftbounceTrialSix,
+        LifetimeSubscription,
+        LifetimeSubscriptionSix,
+        LifetimeStandard,
+        LifetimeIntroductory,
+        LifetimeBusinessSix
     }
 }

@@ -32,6 +32,26 @@ namespace Monetization.Payments
                     return "Business";
                 case OfferType.Trial:
                     return "Trial";
+                case OfferType.ClickToTrialOneDollar:
+                    return "ClickToTrialOneDollar";
+                case OfferType.Subscription20Percent:
+                    return "Subscription20Percent";
+                case OfferType.EducationalDiscount:
+                    return "EducationalDiscount";
+                case OfferType.LifetimeSoftbounceTrial:
+                    return "LifetimeSoftbounceTrial";
+                case OfferType.LifetimeSoftbounceTrialSix:
+                    return "LifetimeSoftbounceTrialSix";
+                case OfferType.LifetimeSubscription:
+                    return "LifetimeSubscription";
+                case OfferType.LifetimeSubscriptionSix:
+                    return "LifetimeSubscriptionSix";
+                case OfferType.LifetimeStandard:
+                    return "LifetimeStandard";
+                case OfferType.LifetimeIntroductory:
+                    return "LifetimeIntroductory";
+                case OfferType.LifetimeBusinessSix:
+                    return "LifetimeBusinessSix";
                 default:
                     throw new ArgumentOutOfRangeException("offerType", offerType, null);
             }
@@ -55,6 +75,26 @@ namespace Monetization.Payments
                     return "business";
                 case OfferType.Trial:
                     return "trial";
+                case OfferType.ClickToTrialOneDollar:
+                    return "click_to_trial_one_dollar";
+                case OfferType.Subscription20Percent:
+                    return "subscription_20_percent";
+                case OfferType.EducationalDiscount:
+                    return "educational_discount";
+                case OfferType.LifetimeSoftbounceTrial:
+                    return "lifetime_softbounce_trial";
+                case OfferType.LifetimeSoftbounceTrialSix:
+                    return "lifetime_softbounce_trial_six";
+                case OfferType.LifetimeSubscription:
+                    return "lifetime_subscription";
+                case OfferType.LifetimeSubscriptionSix:
+                    return "lifetime_subscription_six";
+                case OfferType.LifetimeStandard:
+                    return "lifetime_standard";
+                case OfferType.LifetimeIntroductory:
+                    return "lifetime_introductory";
+                case OfferType.LifetimeBusinessSix:
+                    return "lifetime_business_six";
                 default:
                     throw new ArgumentOutOfRangeException("offerType", offerType, null);
             }

@@ -256,6 +256,19 @@ namespace Monetization.Payments
 
         DownloadInsuranceService,
         ProgramActivationKey,
-        TechnicalSupport
+        TechnicalSupport,
+
+        RegularIVMegaTwoWeeksTrialSubscriptionPreConversion,
+        RegularIVMegaTwoWeeksTrialSubscriptionPostConversion,
+        RegularIVMegaTwoWeeksTrialSubscriptionPreConversionSpecial,
+        Business2020TrialSubscription,
+        DravotoOneWeekTrialSubscriptionPreConversion,
+        DravotoOneWeekTrialSubscriptionPostConversion,
+        DravotoOneWeekTrialSubscriptionPreConversionSpecial,
+        DravotoDLMega201905PreConversionMonthWithDiscount,
+        DravotoDLMega201905PostConversionMonthWithDiscount,
+        DravotoDLMega201905PreConversionMonthWithoutDiscount,
+        DravotoDLMega201905PostConversionMonthWithoutDiscount,
+        Fl20230123SubscriptionMonthly
     }
 }

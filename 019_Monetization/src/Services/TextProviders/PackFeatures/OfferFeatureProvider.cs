@@ -66,14 +66,14 @@ namespace Monetization.Services.TextProviders.PackFeatures
                     break;
 
                 // Subscription lists highlight every entry.
-                case OfferType.Subscription:
+                case OfferType.SubscriptionMonth:
                 case OfferType.Subscription20Percent:
                     features = ProvideSubscriptionFeatures(offerwallTunnel);
                     break;
 
                 // The lifetime lists hold the same entries, order and highlighting as the
                 // subscription lists, so for now these kinds render the same benefits.
-                case OfferType.Lifetime:
+                case OfferType.Unlimited:
                 case OfferType.EducationalDiscount:
                     features = ProvideLifetimeFeatures(offerwallTunnel);
                     break;
@@ -97,7 +97,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
 
             // Business lists already start with BusinessPackFeature, so the check against
             // OfferType.Business keeps that line from appearing twice. For every other kind the
-            // line goes last and is unhighlighted. Example: the trial FullFeatured list grows from
+            // line goes last and is unhighlighted. Example: the trial Common list grows from
             // 8 to 9 entries.
             if (isBusiness2020AdKitEnabled && offerType != OfferType.Business)
             {
@@ -109,9 +109,9 @@ namespace Monetization.Services.TextProviders.PackFeatures
             // When DownloadEnabledBuildConfigToggle is off, every entry whose text equals
             // FVCMegaPackFeatureNewDesign14 is dropped, highlighted or not. Matching is by string
             // value, so any other resource with identical text would be dropped as well. Example:
-            // the subscription ExtractAudio list loses its first entry and shrinks from 8 to 7,
-            // which leaves FVCMegaPackFeatureNewDesign2 first. The MultipleFileDownload and
-            // BundledItem lists hold no such entry and pass through unchanged.
+            // the subscription PasteUrlOffer list loses its first entry and shrinks from 8 to 7,
+            // which leaves FVCMegaPackFeatureNewDesign2 first. The DvdOffer and
+            // Mp3Offer lists hold no such entry and pass through unchanged.
             if (!Configuration.IsEnabled<DownloadEnabledBuildConfigToggle>())
             {
                 // Where and ToList build a new list, so the variable is rebound instead of the
@@ -121,20 +121,20 @@ namespace Monetization.Services.TextProviders.PackFeatures
             }
 
             // All three conditions must hold: FoundlingBuildConfigToggle off, the survey detected,
-            // and a route other than ExtractAudio. The && chain short-circuits, so the detector is
-            // never queried when the Foundling toggle is on. Because ExtractAudio is excluded,
+            // and a route other than PasteUrlOffer. The && chain short-circuits, so the detector is
+            // never queried when the Foundling toggle is on. Because PasteUrlOffer is excluded,
             // that route keeps its leading FVCMegaPackFeatureNewDesign14 entry unless the download
             // toggle step above already removed it.
             if (!Configuration.IsEnabled<FoundlingBuildConfigToggle>() &&
                 _fileCountSurveyDetector.IsMultipleFilesSurveyDetect() &&
-                offerwallTunnel != OfferwallTunnel.ExtractAudio)
+                offerwallTunnel != OfferwallTunnel.PasteUrlOffer)
             {
                 // Business lists begin with BusinessPackFeature, so index 1 puts the new entry
                 // right after it; every other kind inserts at index 0. The business line appended
                 // by the split test sits at the end, so it shifts neither index.
                 int index = offerType == OfferType.Business ? 1 : 0;
 
-                // Worked trace for Subscription on FullFeatured, with the split test in its
+                // Worked trace for Subscription on Common, with the split test in its
                 // Enabled group and the download toggle on. The builder gives 8 entries,
                 // BusinessPackFeature makes 9, this insert makes 10, and the removal below leaves
                 // 9. The result is FVCMegaPackFeatureNewDesign0, then the entries ending 2, 1, 9,
@@ -152,8 +152,8 @@ namespace Monetization.Services.TextProviders.PackFeatures
             }
 
             // The result is never null. Across all kinds, routes and flag combinations it holds
-            // between 7 entries (the trial MultipleFileDownload list untouched) and 10 (a
-            // non-business BundledItem list with both the business line and the survey entry
+            // between 7 entries (the trial DvdOffer list untouched) and 10 (a
+            // non-business Mp3Offer list with both the business line and the survey entry
             // added).
             return features;
         }
@@ -171,7 +171,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
                 // Two highlighted entries, then six plain ones. This is the only trial list where
                 // FVCMegaPackFeatureNewDesign14 sits in a plain position, so removing it leaves
                 // the highlighted pair untouched.
-                case OfferwallTunnel.FullFeatured:
+                case OfferwallTunnel.Common:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -213,7 +213,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
                 // Seven entries, the shortest trial list. It holds FVCMegaPackFeatureNewDesign15,
                 // lacks 14 and 7, and moves FVCMegaPackFeatureNewDesign4 up among four highlighted
                 // entries.
-                case OfferwallTunnel.MultipleFileDownload:
+                case OfferwallTunnel.DvdOffer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -252,7 +252,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
 
                 // Leads with a highlighted FVCMegaPackFeatureNewDesign12 and holds no
                 // FVCMegaPackFeatureNewDesign14, so neither removal in Provide changes it.
-                case OfferwallTunnel.BundledItem:
+                case OfferwallTunnel.Mp3Offer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -295,7 +295,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
                 // Leads with a highlighted FVCMegaPackFeatureNewDesign14. When the download toggle
                 // is off, Provide removes it, leaving two highlighted entries at the top. The
                 // survey step never runs for this route.
-                case OfferwallTunnel.ExtractAudio:
+                case OfferwallTunnel.PasteUrlOffer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -353,7 +353,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
             {
                 // Eight entries, all highlighted, with FVCMegaPackFeatureNewDesign14 in the fifth
                 // position.
-                case OfferwallTunnel.FullFeatured:
+                case OfferwallTunnel.Common:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -400,7 +400,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
 
                 // Seven entries, all highlighted and free of FVCMegaPackFeatureNewDesign14, so the
                 // download toggle has no effect on this route.
-                case OfferwallTunnel.MultipleFileDownload:
+                case OfferwallTunnel.DvdOffer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -442,7 +442,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
 
                 // Eight entries led by FVCMegaPackFeatureNewDesign12. With the survey detected and
                 // the business line added, it reaches the maximum of 10.
-                case OfferwallTunnel.BundledItem:
+                case OfferwallTunnel.Mp3Offer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -487,9 +487,9 @@ namespace Monetization.Services.TextProviders.PackFeatures
                         },
                     };
 
-                // Like the trial ExtractAudio list but fully highlighted. Losing the leading
+                // Like the trial PasteUrlOffer list but fully highlighted. Losing the leading
                 // FVCMegaPackFeatureNewDesign14 leaves FVCMegaPackFeatureNewDesign2 first.
-                case OfferwallTunnel.ExtractAudio:
+                case OfferwallTunnel.PasteUrlOffer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -547,7 +547,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
         {
             switch (offerwallTunnel)
             {
-                case OfferwallTunnel.FullFeatured:
+                case OfferwallTunnel.Common:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -592,7 +592,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
                         },
                     };
 
-                case OfferwallTunnel.MultipleFileDownload:
+                case OfferwallTunnel.DvdOffer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -632,7 +632,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
                         },
                     };
 
-                case OfferwallTunnel.BundledItem:
+                case OfferwallTunnel.Mp3Offer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -677,7 +677,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
                         },
                     };
 
-                case OfferwallTunnel.ExtractAudio:
+                case OfferwallTunnel.PasteUrlOffer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -740,7 +740,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
             {
                 // Nine entries. With the survey detected, FVCMegaPackFeatureNewDesign0 lands
                 // second and FVCMegaPackFeatureNewDesign14 is removed, so the count stays 9.
-                case OfferwallTunnel.FullFeatured:
+                case OfferwallTunnel.Common:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -791,7 +791,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
                     };
 
                 // Eight entries, with no FVCMegaPackFeatureNewDesign14 to remove.
-                case OfferwallTunnel.MultipleFileDownload:
+                case OfferwallTunnel.DvdOffer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -838,7 +838,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
 
                 // Nine entries. The survey insert raises this to 10, the largest list Provide can
                 // return.
-                case OfferwallTunnel.BundledItem:
+                case OfferwallTunnel.Mp3Offer:
                     return new List<PackFeature>
                     {
                         new PackFeature
@@ -890,7 +890,7 @@ namespace Monetization.Services.TextProviders.PackFeatures
 
                 // When either removal applies, FVCMegaPackFeatureNewDesign14 at index 1 is removed
                 // and BusinessPackFeature stays first.
-                case OfferwallTunnel.ExtractAudio:
+                case OfferwallTunnel.PasteUrlOffer:
                     return new List<PackFeature>
                     {
                         new PackFeature
