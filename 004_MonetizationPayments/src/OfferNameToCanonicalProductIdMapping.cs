@@ -261,6 +261,75 @@ namespace Monetization.Payments
                 case Products.MegaPackOneWeekTrialSpecial:
                     return "dravoto-mega-pack-one-week-trial-special";
 
+                case Products.FsCtxPremiumSale:
+                    return "premiumpacksale";
+                case Products.FsCtxPremiumSaleAnnual:
+                    return "premiumpacksale";
+                case Products.FsCtxPremiumSaleExit:
+                    return "premiumpacksale";
+                case Products.FsCtxUnlimitedPremium:
+                    return "dravotovideodownloaderpremiumpackunlimited";
+                case Products.FsCtxAnnualPremium:
+                    return "dravotovideodownloaderpremiumpack1year";
+                case Products.FsCtxUnlimitedPro:
+                    return "premiumconversionunlimited";
+                case Products.FsCtxAnnualPro:
+                    return "premiumconversion1year";
+                case Products.FsCtxUnlimitedBlueRay:
+                    return "fvdpremiumpackunlimited";
+                case Products.FsCtxAnnualBlueRay:
+                    return "fvdpremiumpack1year";
+                case Products.FsCtxEndlessVideo:
+                    return "fvdpremiumpack";
+                case Products.FsCsrtRemoveBranding1Month:
+                    return "dravotovideodownloaderremovebranding1month";
+                case Products.FsCsrtEssentialPremium1Month:
+                    return "dravotovideodownloaderpremiumpack1month";
+                case Products.Dravoto89_SubscriptionPremium_1Month:
+                    return "fvd-premium-pack-subscription-1-month";
+                case Products.Dravoto89_SubscriptionPremium_6Months:
+                    return "fvd-premium-pack-subscription-6-months";
+                case Products.GoldPackUnlimitedA:
+                    return "dravotogoldpackunlimiteda";
+                case Products.GoldPackUnlimitedExitOffer:
+                    return "dravotogoldpackunlimiteda";
+                case Products.GoldPack1YearA:
+                    return "dravotogoldpack1yeara";
+                case Products.KingLevel:
+                    return "kinglevel";
+                case Products.FVDPremiumPack:
+                    return "fvdpremiumpack";
+                case Products.FVDPremiumPackUnlimited:
+                    return "dravotovideodownloaderpremiumpackunlimited";
+                case Products.FVDPremiumPack1Year:
+                    return "dravotovideodownloaderpremiumpack1year";
+                case Products.PremiumPackSale:
+                    return "premiumpacksale";
+                case Products.PremiumPackSaleExitOffer:
+                    return "premiumpacksale";
+                case Products.PremiumPackSaleOffer:
+                    return "premiumpacksale";
+                case Products.PremiumConversionUnlimited:
+                    return "premiumconversionunlimited";
+                case Products.PremiumConversion1Year:
+                    return "premiumconversion1year";
+                case Products.FVDPremiumPackUnlimitedAlternative:
+                    return "fvdpremiumpackunlimited";
+                case Products.FVDPremiumPack1YearAlternative:
+                    return "fvdpremiumpack1year";
+                case Products.RemoveBrandingSubscription1Month:
+                    return "dravotoremovebrandingsubscriptionfor1month";
+                case Products.PremiumPackSubscription1Month:
+                    return "dravotopremiumpacksubscriptionfor1month";
+                case Products.FVDPremiumPackSubscription1MonthOffer:
+                    return "fvd-premium-pack-subscription-1-month";
+                case Products.FVDPremiumPackSubscription6MonthsOffer:
+                    return "fvd-premium-pack-subscription-6-months";
+                case Products.MegaPackSubscription6Month:
+                    return "dravoto-mega-pack-6-months-sb";
+                case Products.MegaPackSubscription6MonthSB:
+                    return "dravoto-mega-pack-6-months-sb";
+
                 case Products.Unknown:
                     throw new InvalidOperationException("Unknown product");
                 default:

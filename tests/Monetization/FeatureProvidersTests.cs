@@ -70,7 +70,7 @@ namespace Tests.Monetization
             Roll<BusinessOffer299SplitTest>(false);
             Assert.Equal("Add subtitles", Texts(provider.Provide(OfferType.Trial, OfferwallTunnel.Common)).Last());
 
-            Assert.Throws<ArgumentOutOfRangeException>(() => provider.Provide(OfferType.SubscriptionWeek, OfferwallTunnel.Common));
+            Assert.Throws<ArgumentOutOfRangeException>(() => provider.Provide(OfferType.OneYear, OfferwallTunnel.Common));
             Assert.Throws<ArgumentOutOfRangeException>(() => provider.Provide(OfferType.Unlimited, OfferwallTunnel.SpeedUp));
         }
 
@@ -97,7 +97,7 @@ namespace Tests.Monetization
             var trial = For(Products.Business2020TrialSubscription);
             Assert.Same(CheckoutTextProvider.OneWeekTrial, trial);
             Assert.Equal("Features of both products\n- Convert videos at full speed\n- Convert to MP3\n\n\n\nSpecial offer", trial.Description);
-            Assert.Equal("Special price\nYou will be charged when the trial ends.\nCancel the trial at any time.", trial.CheckoutFooter);
+            Assert.Equal("Special price\nYou will be charged %price% on %date%.\nCancel the trial at any time.", trial.CheckoutFooter);
             Assert.Equal(new[] { "The payment failed.", "Thank you for your purchase!", "Loading the checkout..." },
                 new[] { trial.ErrorPopupText, trial.SuccessPopupText, trial.LoadingPopupText });
             Assert.Same(CheckoutTextProvider.MonthSubscription, For(Products.Fl20230123SubscriptionMonthly));

@@ -1,7 +1,7 @@
 /*
  * Builds a one-step FastSpring link for two audio converter products, passing the offer's total
  * price, its currency code and the session id. The session id is given both as a string argument
- * and as the session guid. Products.None throws InvalidOperationException, and any other unlisted
+ * and as the session guid. Products.Unknown throws InvalidOperationException, and any other unlisted
  * product throws ArgumentOutOfRangeException.
  */
 using System;
@@ -24,11 +24,11 @@ namespace Monetization.Payments
 		{
 			switch (product)
 			{
-				case Products.FacDefaultUnlimited:
+				case Products.InfinitePackUnlimited:
 					return "dravotoaudioconverterinfinitepackunlimited";
-				case Products.FacDefaultAnnual:
+				case Products.InfinitePackOneYear:
 					return "dravotoaudioconverterinfinitepack1year";
-				case Products.None:
+				case Products.Unknown:
 					throw new InvalidOperationException("Unknown product");
 				default:
 					throw new ArgumentOutOfRangeException();

@@ -1,7 +1,7 @@
 /*
  * Builds a two-step FastSpring test-store link for the same two audio converter products, using
  * their separate test-store ids. It passes the offer's total price, currency code and session id,
- * and sets the session guid before generating the link. Products.None throws
+ * and sets the session guid before generating the link. Products.Unknown throws
  * InvalidOperationException, and any other product throws ArgumentOutOfRangeException.
  */
 using System;
@@ -23,11 +23,11 @@ namespace Monetization.Payments
 		{
 			switch (product)
 			{
-				case Products.FacDefaultUnlimited:
+				case Products.InfinitePackUnlimited:
 					return "dravotoaudioconverterinfinitepackunlimitedppt";
-				case Products.FacDefaultAnnual:
+				case Products.InfinitePackOneYear:
 					return "dravotoaudioconverterinfinitepack1yearppt";
-				case Products.None:
+				case Products.Unknown:
 					throw new InvalidOperationException("Unknown product");
 				default:
 					throw new ArgumentOutOfRangeException();

@@ -37,7 +37,7 @@ namespace Monetization.Payments
 
 		private static string GetProductId(Products product)
 		{
-			// The three sale products share one store id. Products.None throws
+			// The three sale products share one store id. Products.Unknown throws
 			// InvalidOperationException, and any product not listed throws
 			// ArgumentOutOfRangeException, so a new product must be added here before it can be
 			// sold.
@@ -69,7 +69,7 @@ namespace Monetization.Payments
 					return "fvd-premium-pack-subscription-1-month";
 				case Products.Dravoto89_SubscriptionPremium_6Months:
 					return "fvd-premium-pack-subscription-6-months";
-				case Products.None:
+				case Products.Unknown:
 					throw new InvalidOperationException("Unknown product");
 				default:
 					throw new ArgumentOutOfRangeException();

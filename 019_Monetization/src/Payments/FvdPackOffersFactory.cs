@@ -21,9 +21,9 @@ namespace Monetization.Payments
 
 		public IEnumerable<IOffer> GetPremiumPackOffers(ISubscriptionPricesProvider subscriptionPricesProvider)
 		{
-			var fvdPremiumPackOneMonthOffer = new SubscriptionOffer(subscriptionPricesProvider.GetShortPeriodPrice(), Products.Dravoto89_SubscriptionPremium_1Month, PackType.FvdPremiumPack,  OfferType.MegaPackOneMonthTrial, _currency);
-			var fvdPremiumPackSixMonthOffer = new SubscriptionOffer(subscriptionPricesProvider.GetLongPeriodPrice(), Products.Dravoto89_SubscriptionPremium_6Months, PackType.FvdPremiumPack,  OfferType.MegaPackSixMonthTrial, _currency);
-			var fvdPremiumPackUnlimited = new Offer(subscriptionPricesProvider.GetUnlimitedPeriodPrice(), Products.FsCtxUnlimitedPremium, PackType.FvdPremiumPack,  OfferType.MegaPackUnlimited, _currency);
+			var fvdPremiumPackOneMonthOffer = new SubscriptionOffer(subscriptionPricesProvider.GetShortPeriodPrice(), Products.Dravoto89_SubscriptionPremium_1Month, PackType.Premium,  OfferType.SubscriptionMonth, _currency);
+			var fvdPremiumPackSixMonthOffer = new SubscriptionOffer(subscriptionPricesProvider.GetLongPeriodPrice(), Products.Dravoto89_SubscriptionPremium_6Months, PackType.Premium,  OfferType.SubscriptionSixMonths, _currency);
+			var fvdPremiumPackUnlimited = new Offer(subscriptionPricesProvider.GetUnlimitedPeriodPrice(), Products.FsCtxUnlimitedPremium, PackType.Premium,  OfferType.Unlimited, _currency);
 
 			return new IOffer[] {fvdPremiumPackOneMonthOffer, fvdPremiumPackSixMonthOffer, fvdPremiumPackUnlimited};
 		}

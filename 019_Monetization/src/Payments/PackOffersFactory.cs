@@ -30,11 +30,11 @@ namespace Monetization.Payments
 			var megaPackTrialProduct = GetMegaPackTrial();
 			var megaPackOneMonthProduct = GetMegaPackOneMonth();
 
-			var megaPackUnlimitedOffer = new Offer(subscriptionPricesProvider.GetUnlimitedPeriodPrice(), megaPackUnlimitedProduct, PackType.MpEverywhere, OfferType.MegaPackUnlimited, _currency, null, crossedOutPricesProvider.GetCrossedOutUnlimitedPeriodPrice());
+			var megaPackUnlimitedOffer = new Offer(subscriptionPricesProvider.GetUnlimitedPeriodPrice(), megaPackUnlimitedProduct, PackType.Mega, OfferType.Unlimited, _currency, null, crossedOutPricesProvider.GetCrossedOutUnlimitedPeriodPrice());
 			// Only the trial passes the regular short-period price as a further argument after its
 			// crossed-out price. Its first charge is the initial short-period price.
-			var megaPackTrialOffer = new SubscriptionOffer(subscriptionPricesProvider.GetInitialShortPeriodPrice(), megaPackTrialProduct, PackType.MpEverywhere, OfferType.MegaPackOneWeekTrial, _currency, null, crossedOutPricesProvider.GetCrossedOutShortPeriodPrice(), subscriptionPricesProvider.GetShortPeriodPrice());
-			var megaPackOneMonthOffer = new SubscriptionOffer(subscriptionPricesProvider.GetInitialLongPeriodPrice(), megaPackOneMonthProduct, PackType.MpEverywhere, OfferType.MegaPackOneMonthTrial, _currency, null, crossedOutPricesProvider.GetCrossedOutLongPeriodPrice());
+			var megaPackTrialOffer = new SubscriptionOffer(subscriptionPricesProvider.GetInitialShortPeriodPrice(), megaPackTrialProduct, PackType.Mega, OfferType.SubscriptionWeek, _currency, null, crossedOutPricesProvider.GetCrossedOutShortPeriodPrice(), subscriptionPricesProvider.GetShortPeriodPrice());
+			var megaPackOneMonthOffer = new SubscriptionOffer(subscriptionPricesProvider.GetInitialLongPeriodPrice(), megaPackOneMonthProduct, PackType.Mega, OfferType.SubscriptionMonth, _currency, null, crossedOutPricesProvider.GetCrossedOutLongPeriodPrice());
 
 			// Offers come out as trial, one month, unlimited. Business is appended last, and only
 			// when the split test is added and rolled to its Enabled group.
@@ -48,7 +48,7 @@ namespace Monetization.Payments
 			if (SplitTests.Get<BusinessOffer299SplitTest>().AddedAndRolledWith(BusinessOffer299SplitTest.Groups.Enabled))
 			{
 				var megaPackBusinessProduct = GetMegaPackBusiness();
-				var megaPackBusinessOffer = new Offer(subscriptionPricesProvider.GetBusinessPrice(), megaPackBusinessProduct, PackType.MpEverywhere, OfferType.MegaPackBusiness, _currency, null, crossedOutPricesProvider.GetCrossedOutBusinessPrice());
+				var megaPackBusinessOffer = new Offer(subscriptionPricesProvider.GetBusinessPrice(), megaPackBusinessProduct, PackType.Mega, OfferType.Business, _currency, null, crossedOutPricesProvider.GetCrossedOutBusinessPrice());
 
 				toReturn.Add(megaPackBusinessOffer);
 			}
@@ -75,23 +75,23 @@ namespace Monetization.Payments
 				return Products.NewSubscriptionWeek;
 			}
 
-			return Products.FsMegaPackOneWeekTrial;
+			return Products.MegaPackTrialOneWeekSubscription;
 		}
 
 		private static Products GetMegaPackUnlimited()
 		{
-			return Products.FsMegaPackUnlimited;
+			return Products.MegaPackEverywhereUnlimited;
 		}
 
 		[ShouldBeRemovedWithExperiment(typeof (BusinessOffer299SplitTest))]
 		private static Products GetMegaPackBusiness()
 		{
-			return Products.FsMegaPackBusiness;
+			return Products.MegaPackEverywhereUnlimitedBusiness;
 		}
 
 		private static Products GetMegaPackExitOffer()
 		{
-			return Products.FsMegaPackExit;
+			return Products.MegaPackEverywhereExitOffer;
 		}
 
 		/// <summary>
@@ -100,7 +100,7 @@ namespace Monetization.Payments
 		/// </summary>
 		public IOffer GetPackThroughExitOffer(IUnlimitedPriceProvider exitOfferPriceProvider, IDiscountAmountProvider exitOfferDiscountAmountProvider)
 		{
-			return new Offer(exitOfferPriceProvider.GetUnlimitedPrice(), GetMegaPackExitOffer(), PackType.MpEverywhere, OfferType.MegaPackUnlimited, _currency, discount: exitOfferDiscountAmountProvider.GetDiscountAmount());
+			return new Offer(exitOfferPriceProvider.GetUnlimitedPrice(), GetMegaPackExitOffer(), PackType.Mega, OfferType.Unlimited, _currency, discountAmount: exitOfferDiscountAmountProvider.GetDiscountAmount());
 		}
 	}
 }

@@ -69,7 +69,7 @@ namespace Monetization.Payments
 		{
 			switch (paymentInfo.Offer.Product)
 			{
-				case Products.MegaPackOneMonth:
+				case Products.MegaPackOneMonthSubscription:
 					return new PaddleAdvancedSubscription
 					{
 						FirstPeriodPrice = _pricesProvider.GetInitialShortPeriodPrice(),
@@ -81,7 +81,7 @@ namespace Monetization.Payments
 						FirstPeriodPrice = _pricesProvider.GetInitialShortPeriodPrice(),
 						NextPeriodPrice = decimal.Zero
 					};
-				case Products.MegaPackSixMonth:
+				case Products.MegaPackSixMonthsSubscription:
 					return new PaddleAdvancedSubscription
 					{
 						FirstPeriodPrice = _pricesProvider.GetInitialLongPeriodPrice(),

@@ -24,6 +24,7 @@ namespace Monetization.Payments
     /// </summary>
     public class PayPalLinkGenerator : ILinkGenerator
 	{
+		private readonly IWebPaymentAnalyticsSender _webPaymentAnalyticsSender;
 		private readonly IEnvironmentProvider _environmentProvider;
 		private readonly IAnalytics _analytics;
         /// <summary>
@@ -51,7 +52,7 @@ namespace Monetization.Payments
         private readonly string _paypalDefaultUriString =
             @"https://www.paypal.com/cgi-bin/webscr?cmd=_xclick&business=sales%40vendor.example&item_name=Dravoto+Video+Converter+Mega+Pack+Unlimited&amount=0.95&lc=US&no_shipping=1&currency_code=USD";
 
-        public PayPalLinkGenerator(IEnvironmentProvider environmentProvider, IAnalytics analytics, HttpClient httpClient, string applicationCulture, ISubscriptionPricesProvider pricesProvider = null, string defaultPaypalLink = null)
+        public PayPalLinkGenerator(IWebPaymentAnalyticsSender webPaymentAnalyticsSender, IEnvironmentProvider environmentProvider, IAnalytics analytics, HttpClient httpClient, string applicationCulture, ISubscriptionPricesProvider pricesProvider = null, string defaultPaypalLink = null)
         {
             // Null, empty or whitespace-only overrides keep the built-in default instead of
             // replacing it with an unusable string.
@@ -60,6 +61,7 @@ namespace Monetization.Payments
                 _paypalDefaultUriString = defaultPaypalLink;
             }
 
+            _webPaymentAnalyticsSender = webPaymentAnalyticsSender;
             _environmentProvider = environmentProvider;
             _analytics = analytics;
             _httpClient = httpClient;
@@ -70,8 +72,8 @@ namespace Monetization.Payments
         /// <summary>
         /// The subscription model, product ID and discount depend only on the product, while price,
         /// currency and session ID come from paymentInfo. For example,
-        /// Products.MegaPackGiftCardOffer gets a null subscription model, a discount of 19 and its
-        /// mapped ID. A Products.None offer reaches GetProductId and throws
+        /// Products.MegaPackWeeklySubscriptionGiftCard gets a null subscription model, a discount of 19 and its
+        /// mapped ID. A Products.Unknown offer reaches GetProductId and throws
         /// InvalidOperationException, so no link is produced.
         /// </summary>
         public string GenerateLinkFor(IPaymentInfo paymentInfo)
@@ -86,12 +88,13 @@ namespace Monetization.Payments
                 GetProductId(paymentInfo.Offer.Product),
                 paymentInfo.Offer.TotalPrice,
                 _applicationCulture,
+                webPaymentAnalyticsSender: _webPaymentAnalyticsSender,
                 environmentProvider: _environmentProvider,
                 analytics: _analytics,
                 httpClient: _httpClient,
                 currency: paymentInfo.Offer.Currency.ToCurrencyCode(),
                 uriProvider: defaultUriProvider,
-                advancedSubscriberModel: subscriptionModel,
+                advancedSubscription: subscriptionModel,
                 discountAmount: GetDiscountAmountForProduct(paymentInfo.Offer.Product));
 
 		    paypal.SetPaymentSessionGuid(paymentInfo.PaymentSessionId);
@@ -171,39 +174,39 @@ namespace Monetization.Payments
         /// Every 1-week promotion gets the short-period model, and every 1-month, 6-month and
         /// second-position promotion gets the long-period one. All other products fall out of the
         /// switch and get null, including plain subscriptions such as
-        /// Products.MegaPackSubscription1Month.
+        /// Products.MegaPackOneMonthSubscription.
         /// </summary>
         private PayPalAdvancedSubscriptionModel GetAdvancedSubscription(IPaymentInfo paymentInfo)
         {
             switch (paymentInfo.Offer.Product)
             {
-                case Products.RemovingBrandingSubscription1WeekSubPromotion:
-                case Products.SubtitlesSubscription1WeekSubPromotion:
-                case Products.WebPackSubscription1WeekSubPromotion:
-                case Products.SuperSpeedSubscription1WeekSubPromotion:
-                case Products.Mp3Subscription1WeekSubPromotion:
-                case Products.GoldPackSubscription1WeekSubPromotion:
-                case Products.MegaPackSubscription1WeekSubPromotion:
+                case Products.RemoveBrandingPackOneWeekSubscriptionPromotion:
+                case Products.SubtitlesPackOneWeekSubscriptionPromotion:
+                case Products.WebPackOneWeekSubscriptionPromotion:
+                case Products.SuperSpeedPackOneWeekSubscriptionPromotion:
+                case Products.Mp3PackOneWeekSubscriptionPromotion:
+                case Products.GoldPackOneWeekSubscriptionPromotion:
+                case Products.MegaPackEverywhereOneWeekSubscription:
                     return GetShortPeriodSubscriptionForRegularPack();
-                case Products.RemovingBrandingSubscription1MonthSubPromotion:
-                case Products.RemovingBrandingSubscription6MonthsSubPromotion:
-                case Products.SubtitlesSubscription1MonthSubPromotion:
-                case Products.SubtitlesSubscription6MonthsSubPromotion:
-                case Products.WebPackSubscription1MonthSubPromotion:
-                case Products.WebPackSubscription6MonthsSubPromotion:
-                case Products.SuperSpeedSubscription1MonthSubPromotion:
-                case Products.SuperSpeedSubscription6MonthsSubPromotion:
-                case Products.Mp3Subscription1MonthSubPromotion:
-                case Products.Mp3Subscription6MonthsSubPromotion:
-                case Products.GoldPackSubscription1MonthSubPromotion:
-                case Products.GoldPackSubscription6MonthsSubPromotion:
-                case Products.RemovingBrandingSubscription1MonthSubPromotionSecondPosition:
-                case Products.SubtitlesSubscription1MonthSubPromotionSecondPosition:
-                case Products.WebPackSubscription1MonthSubPromotionSecondPosition:
-                case Products.SuperSpeedSubscription1MonthSubPromotionSecondPosition:
-                case Products.Mp3Subscription1MonthSubPromotionSecondPosition:
-                case Products.GoldPackSubscription1MonthSubPromotionSecondPosition:
-                case Products.MegaPackSubscription1MonthSubPromotionSecondPosition:
+                case Products.RemoveBrandingPackOneMonthSubscriptionPromotion:
+                case Products.RemoveBrandingPackSixMonthsSubscriptionPromotion:
+                case Products.SubtitlesPackOneMonthSubscriptionPromotion:
+                case Products.SubtitlesPackSixMonthsSubscriptionPromotion:
+                case Products.WebPackOneMonthSubscriptionPromotion:
+                case Products.WebPackSixMonthsSubscriptionPromotion:
+                case Products.SuperSpeedPackOneMonthSubscriptionPromotion:
+                case Products.SuperSpeedPackSixMonthsSubscriptionPromotion:
+                case Products.Mp3PackOneMonthSubscriptionPromotion:
+                case Products.Mp3PackSixMonthsSubscriptionPromotion:
+                case Products.GoldPackOneMonthSubscriptionPromotion:
+                case Products.GoldPackSixMonthsSubscriptionPromotion:
+                case Products.RemoveBrandingPackOneMonthSecondPositionSubscriptionPromotion:
+                case Products.SubtitlesPackOneMonthSecondPositionSubscriptionPromotion:
+                case Products.WebPackOneMonthSecondPositionSubscriptionPromotion:
+                case Products.SuperSpeedPackOneMonthSecondPositionSubscriptionPromotion:
+                case Products.Mp3PackOneMonthSecondPositionSubscriptionPromotion:
+                case Products.GoldPackOneMonthSecondPositionSubscriptionPromotion:
+                case Products.MegaPackEverywhereOneMonthSubscription:
                     return GetLongPeriodSubscriptionForRegularPack();
             }
 
@@ -213,18 +216,18 @@ namespace Monetization.Payments
         /// <summary>
         /// Checks run in order: the gift-card offer returns 19, the listed exit offers and FVD
         /// premium subscription offers return 10, and every other product returns 0. Example:
-        /// Products.GoldPackExitOffer misses the first check, matches the second and yields 10,
+        /// Products.FvcExitOffer misses the first check, matches the second and yields 10,
         /// which GenerateLinkFor passes on unchanged as discountAmount.
         /// </summary>
         private static double GetDiscountAmountForProduct(Products product)
         {
-            if (product == Products.MegaPackGiftCardOffer)
+            if (product == Products.MegaPackWeeklySubscriptionGiftCard)
             {
                 return 19;
             }
 
-            if (product == Products.GoldPackExitOffer ||
-                product == Products.MegaPackLifetimeExitOfferOnHomepage ||
+            if (product == Products.FvcExitOffer ||
+                product == Products.MegaPackEverywhereExitOffer ||
                 product == Products.FVDPremiumPackSubscription1WeekTrialUnlimited ||
                 product == Products.FVDPremiumPackSubscription1WeekSubPromotion ||
                 product == Products.FVDPremiumPackSubscription1WeekTrialUnlimitedOffer)
@@ -246,9 +249,9 @@ namespace Monetization.Payments
             {
                 // None gets its own exception type, separate from the out-of-range error raised
                 // for unmapped products.
-                case Products.None:
+                case Products.Unknown:
                     throw new InvalidOperationException("Unknown product");
-                case Products.InfinitePack1Year:
+                case Products.InfinitePackOneYear:
                     return "dravotoaudioconverterinfinitepack1year";
                 case Products.InfinitePackUnlimited:
                     return "dravotoaudioconverterinfinitepackunlimited";
@@ -257,35 +260,35 @@ namespace Monetization.Payments
 
                 case Products.MegaPackUnlimited:
                     return "dravotovideoconvertermegapackunlimited";
-                case Products.MegaPack1Year:
+                case Products.MegaPackOneYear:
                     return "dravotovideoconvertermegapack1year";
 
                 case Products.WebPackUnlimited:
                     return "dravotovideoconverterwebpackunlimited";
-                case Products.WebPack1Year:
+                case Products.WebPackOneYear:
                     return "dravotovideoconverterwebpack1year";
                 case Products.WebPackSale:
                     return "webpacksale";
 
                 case Products.GoldPackUnlimited:
                     return "dravotovideoconvertergoldpackunlimited";
-                case Products.GoldPack1Year:
+                case Products.GoldPackOneYear:
                     return "dravotovideoconvertergoldpack1year";
                 // This exit offer is also one of the products discounted by 10 in
                 // GetDiscountAmountForProduct.
-                case Products.GoldPackExitOffer:
+                case Products.FvcExitOffer:
                     return "dravoto-gold-pack-exit-offer";
 
-                case Products.SubtitlesUnlimited:
+                case Products.SubtitlesPackUnlimited:
                     return "dravotovideoconvertersubtitlepackunlimited";
-                case Products.Subtitles1Year:
+                case Products.SubtitlesPackOneYear:
                     return "dravotovideoconvertersubtitle1year";
                 case Products.SubtitlesPackSale:
                     return "subtitlespacksale85";
 
-                case Products.SuperSpeedUnlimited:
+                case Products.SuperSpeedPackUnlimited:
                     return "superspeedpackunlimited";
-                case Products.SuperSpeed1Year:
+                case Products.SuperSpeedPackOneYear:
                     return "superspeedpack1year";
                 case Products.SuperSpeedPackSale:
                     return "superspeedpacksale45";
@@ -296,17 +299,17 @@ namespace Monetization.Payments
                 case Products.GoldPack1YearA:
                     return "dravotogoldpack1yeara";
 
-                case Products.Converter3gpUnlimited:
+                case Products.Mp3PackUnlimited:
                     return "videotomp3forever";
-                case Products.Converter3gp1Year:
+                case Products.Mp3PackOneYear:
                     return "videotomp31year";
-                case Products.ConversionToMp3Sale:
+                case Products.Mp3PackSale:
                     return "conversiontomp3sale85";
 
-                case Products.RemoveBrandingUnlimited:
+                case Products.RemoveBrandingPackSale:
                     return "removebrandingsale85";
 
-                case Products.GoldPackUnlimitedAlternative:
+                case Products.GoldPackSale:
                     return "goldpacksale85";
 
                 case Products.KingLevel:
@@ -350,130 +353,115 @@ namespace Monetization.Payments
                 #region subscriptions
                 // From here on, each plain subscription and its SB variant map to one ID, so
                 // moving an offer between them leaves the product ID unchanged.
-                case Products.WebPackSubscription1Month:
-                case Products.WebPackSubscription1MonthSB:
+                case Products.WebPackOneMonthSubscription:
                     return "dravoto-web-pack-1-month-sb";
-                case Products.WebPackSubscription6Month:
-                case Products.WebPackSubscription6MonthSB:
+                case Products.WebPackSixMonthsSubscription:
                     return "dravoto-web-pack-6-month-sb";
-                case Products.SuperSpeedSubscription1Month:
-                case Products.SuperSpeedSubscription1MonthSB:
+                case Products.SuperSpeedPackOneMonthSubscription:
                     return "dravoto-super-speed-pack-1-month-sb";
-                case Products.SuperSpeedSubscription6Month:
-                case Products.SuperSpeedSubscription6MonthSB:
+                case Products.SuperSpeedPackSixMonthsSubscription:
                     return "dravoto-super-speed-pack-6-month-sb";
-                case Products.GoldPackSubscription1Month:
-                case Products.GoldPackSubscription1MonthSB:
+                case Products.GoldPackOneMonthSubscription:
                     return "dravoto-gold-pack-1-month-sb";
-                case Products.GoldPackSubscription6Month:
-                case Products.GoldPackSubscription6MonthSB:
+                case Products.GoldPackSixMonthsSubscription:
                     return "dravoto-gold-pack-6-month-sb";
 
-                case Products.SubtitlesSubscription6Month:
-                case Products.SubtitlesSubscription6MonthSB:
+                case Products.SubtitlesPackSixMonthsSubscription:
                     return "dravoto-subtitles-pack-6-month-sb";
-                case Products.SubtitlesSubscription1Month:
-                case Products.SubtitlesSubscription1MonthSB:
+                case Products.SubtitlesPackOneMonthSubscription:
                     return "dravoto-subtitles-pack-1-month-sb";
 
                 case Products.MegaPackSubscription6Month:
                 case Products.MegaPackSubscription6MonthSB:
                     return "dravoto-mega-pack-6-months-sb";
-                case Products.MegaPackSubscription1Month:
-                case Products.MegaPackSubscription1MonthSB:
+                case Products.MegaPackOneMonthSubscription:
                     return "dravoto-mega-pack-1-month-sb";
 
                 // The FVD-offer variants join the plain and SB remove-branding subscriptions under
                 // the same two IDs.
-                case Products.RemovingBrandingSubscription6Month:
-                case Products.RemovingBrandingSubscription6MonthSB:
-                case Products.RemovingBrandingSubscription6MonthFVDOffer:
+                case Products.RemoveBrandingPackSixMonthsSubscription:
                     return "dravoto-remove-branding-6-month-sb";
-                case Products.RemovingBrandingSubscription1Month:
-                case Products.RemovingBrandingSubscription1MonthSB:
-                case Products.RemovingBrandingSubscription1MonthFVDOffer:
+                case Products.RemoveBrandingPackOneMonthSubscription:
                     return "dravoto-remove-branding-1-month-sb";
 
-                case Products.RemovingBrandingSubscription1MonthSubPromotionSecondPosition:
+                case Products.RemoveBrandingPackOneMonthSecondPositionSubscriptionPromotion:
                     return "dravoto-remove-branding-1-month-secondposition-sub-promotion";
-                case Products.RemovingBrandingSubscription1WeekSubPromotion:
+                case Products.RemoveBrandingPackOneWeekSubscriptionPromotion:
                     return "dravoto-remove-branding-1-week-sub-promotion";
-                case Products.RemovingBrandingSubscription1MonthSubPromotion:
+                case Products.RemoveBrandingPackOneMonthSubscriptionPromotion:
                     return "dravoto-remove-branding-1-month-sub-promotion";
-                case Products.RemovingBrandingSubscription6MonthsSubPromotion:
+                case Products.RemoveBrandingPackSixMonthsSubscriptionPromotion:
                     return "dravoto-remove-branding-6-month-sub-promotion";
 
-                case Products.SubtitlesSubscription1MonthSubPromotion:
+                case Products.SubtitlesPackOneMonthSubscriptionPromotion:
                     return "dravoto-subtitles-pack-1-month-sub-promotion";
-                case Products.SubtitlesSubscription1MonthSubPromotionSecondPosition:
+                case Products.SubtitlesPackOneMonthSecondPositionSubscriptionPromotion:
                     return "dravoto-subtitles-pack-1-month-secondposition-sub-promotion";
-                case Products.SubtitlesSubscription6MonthsSubPromotion:
+                case Products.SubtitlesPackSixMonthsSubscriptionPromotion:
                     return "dravoto-subtitles-pack-6-months-sub-promotion";
-                case Products.SubtitlesSubscription1WeekSubPromotion:
+                case Products.SubtitlesPackOneWeekSubscriptionPromotion:
                     return "dravoto-subtitles-pack-1-week-sub-promotion";
 
-                case Products.WebPackSubscription1MonthSubPromotion:
+                case Products.WebPackOneMonthSubscriptionPromotion:
                     return "dravoto-web-pack-1-month-sub-promotion";
-                case Products.WebPackSubscription1MonthSubPromotionSecondPosition:
+                case Products.WebPackOneMonthSecondPositionSubscriptionPromotion:
                     return "dravoto-web-pack-1-month-secondposition-sub-promotion";
-                case Products.WebPackSubscription6MonthsSubPromotion:
+                case Products.WebPackSixMonthsSubscriptionPromotion:
                     return "dravoto-web-pack-6-months-sub-promotion";
-                case Products.WebPackSubscription1WeekSubPromotion:
+                case Products.WebPackOneWeekSubscriptionPromotion:
                     return "dravoto-web-pack-1-week-sub-promotion";
 
-                case Products.Mp3Subscription6Month:
-                case Products.Mp3Subscription6MonthSB:
+                case Products.Mp3PackSixMonthsSubscription:
                     return "dravoto-mp3-6-month-sb";
-                case Products.Mp3Subscription1Month:
-                case Products.Mp3Subscription1MonthSB:
+                case Products.Mp3PackOneMonthSubscription:
                     return "dravoto-mp3-1-month-sb";
 
-                case Products.Mp3Subscription1MonthSubPromotion:
+                case Products.Mp3PackOneMonthSubscriptionPromotion:
                     return "dravoto-mp3-1-month-sub-promotion";
-                case Products.Mp3Subscription6MonthsSubPromotion:
+                case Products.Mp3PackSixMonthsSubscriptionPromotion:
                     return "dravoto-mp3-6-months-sub-promotion";
-                case Products.Mp3Subscription1WeekSubPromotion:
+                case Products.Mp3PackOneWeekSubscriptionPromotion:
                     return "dravoto-mp3-1-week-sub-promotion";
-                case Products.Mp3Subscription1MonthSubPromotionSecondPosition:
+                case Products.Mp3PackOneMonthSecondPositionSubscriptionPromotion:
                     return "dravoto-mp3-1-month-secondposition-sub-promotion";
 
-                case Products.SuperSpeedSubscription1MonthSubPromotion:
+                case Products.SuperSpeedPackOneMonthSubscriptionPromotion:
                     return "dravoto-super-speed-pack-1-month-sub-promotion";
-                case Products.SuperSpeedSubscription6MonthsSubPromotion:
+                case Products.SuperSpeedPackSixMonthsSubscriptionPromotion:
                     return "dravoto-super-speed-pack-6-months-sub-promotion";
-                case Products.SuperSpeedSubscription1WeekSubPromotion:
+                case Products.SuperSpeedPackOneWeekSubscriptionPromotion:
                     return "dravoto-super-speed-pack-1-week-sub-promotion";
-                case Products.SuperSpeedSubscription1MonthSubPromotionSecondPosition:
+                case Products.SuperSpeedPackOneMonthSecondPositionSubscriptionPromotion:
                     return "dravoto-super-speed-pack-1-month-secondposition-sub-promotion";
 
-                case Products.GoldPackSubscription1MonthSubPromotion:
+                case Products.GoldPackOneMonthSubscriptionPromotion:
                     return "dravoto-gold-pack-1-month-sub-promotion";
-                case Products.GoldPackSubscription6MonthsSubPromotion:
+                case Products.GoldPackSixMonthsSubscriptionPromotion:
                     return "dravoto-gold-pack-6-months-sub-promotion";
-                case Products.GoldPackSubscription1WeekSubPromotion:
+                case Products.GoldPackOneWeekSubscriptionPromotion:
                     return "dravoto-gold-pack-1-week-sub-promotion";
-                case Products.GoldPackSubscription1MonthSubPromotionSecondPosition:
+                case Products.GoldPackOneMonthSecondPositionSubscriptionPromotion:
                     return "dravoto-gold-pack-1-month-secondposition-sub-promotion";
-                case Products.MegaPackSubscription1MonthSubPromotionSecondPosition:
+                case Products.MegaPackEverywhereOneMonthSubscription:
                     return "dravoto-mega-pack-1-month-secondposition-sub-promotion";
-                case Products.MegaPackSubscription1WeekSubPromotion:
+                case Products.MegaPackEverywhereOneWeekSubscription:
                     return "dravoto-mega-pack-1-week-sub-promotion";
-                case Products.MegaPackSubscription1WeekSubPromotion10:
+                case Products.MegaPackOneWeekSubscriptionPromotion10ExWs218:
                     return "dravoto-mega-pack-1-week-sub-promotion-10";
-                case Products.MegaPackSubscription1WeekTrialUnlimited:
+                case Products.MegaPackTrialOneWeekSubscriptionExWs218:
                     return "dravoto-mega-pack-1-week-trial";
-                case Products.MegaPackLifetimeSale:
+                case Products.MegaPackEverywhereSale:
                     return "dravoto-mega-pack-lifetime-sale";
                 // This exit offer also receives the discount of 10 from
                 // GetDiscountAmountForProduct.
-                case Products.MegaPackLifetimeExitOfferOnHomepage:
+                case Products.MegaPackEverywhereExitOffer:
                     return "dravoto-mega-pack-lifetime-exit-offer";
                 // This is the only product that GetDiscountAmountForProduct discounts by 19.
-                case Products.MegaPackGiftCardOffer:
+                case Products.MegaPackWeeklySubscriptionGiftCard:
                     return "dravoto-mega-pack-weekly-subscription-gift-card";
-                case Products.MegaPackLifetimeUnlimited:
+                case Products.MegaPackEverywhereUnlimited:
                     return "dravoto-mega-pack-lifetime";
-                case Products.SuperSalePackOffer:
+                case Products.SuperSalePack:
                     return "dravotosupersale";
                 #endregion
             }

@@ -82,7 +82,7 @@ namespace Monetization.Payments
 			// NotSupportedException.
 			switch (paymentInfo.Offer.Type)
 			{
-				case OfferType.MegaPackBusiness:
+				case OfferType.Business:
 					return new
 					{
 						title = megaPackTitleTextProvider.Title,
@@ -90,10 +90,10 @@ namespace Monetization.Payments
 						allFeaturesTitle = allFeaturesTextProviders.InAppCheckoutAllProductFeaturesTitle,
 						specialOffer = allFeaturesTextProviders.InAppCheckoutSpecialOffer
 					};
-				case OfferType.MegaPackOneYear:
-				case OfferType.MegaPackUnlimited:
-				case OfferType.MegaPackOneMonthTrial:
-				case OfferType.MegaPackSixMonthTrial:
+				case OfferType.OneYear:
+				case OfferType.Unlimited:
+				case OfferType.SubscriptionMonth:
+				case OfferType.SubscriptionSixMonths:
 					return new
 					{
 						title = megaPackTitleTextProvider.Title,
@@ -101,7 +101,7 @@ namespace Monetization.Payments
 						allFeaturesTitle = allFeaturesTextProviders.InAppCheckoutAllProductFeaturesTitle,
 						specialOffer = allFeaturesTextProviders.InAppCheckoutSpecialOffer
 					};
-				case OfferType.MegaPackOneWeekTrial:
+				case OfferType.SubscriptionWeek:
 					string description;
 					// The split test picks the one-time charge wording over the recurring charge
 					// wording. Both go through the same price and date substitution.
@@ -168,13 +168,13 @@ namespace Monetization.Payments
 		{
 			switch (subscriptionOffer.Type)
 			{
-				case OfferType.MegaPackOneYear:
+				case OfferType.OneYear:
 					return DateTime.Now.AddYears(1);
-				case OfferType.MegaPackOneMonthTrial:
+				case OfferType.SubscriptionMonth:
 					return DateTime.Now.AddMonths(1);
-				case OfferType.MegaPackSixMonthTrial:
+				case OfferType.SubscriptionSixMonths:
 					return DateTime.Now.AddMonths(6);
-				case OfferType.MegaPackOneWeekTrial:
+				case OfferType.SubscriptionWeek:
 					return DateTime.Now.AddDays(7);
 				default:
 					return DateTime.Now;

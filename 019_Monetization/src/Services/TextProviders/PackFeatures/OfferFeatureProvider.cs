@@ -53,15 +53,16 @@ namespace Monetization.Services.TextProviders.PackFeatures
         {
             List<PackFeature> features;
 
-            // Every builder except the Business one serves two offer kinds. Trial and
-            // ClickToTrialOneDollar share the trial lists, Subscription20Percent shares the
+            // Every builder except the Business one serves two offer kinds or more. Trial,
+            // ClickToTrialOneDollar and the one-week trial subscription share the trial lists, Subscription20Percent shares the
             // subscription lists, and EducationalDiscount shares the lifetime lists. Editing one
             // builder therefore changes the screens of both kinds it serves.
             switch (offerType)
             {
-                // These two kinds get lists in which only the leading few entries are highlighted.
+                // These kinds get lists in which only the leading few entries are highlighted.
                 case OfferType.Trial:
                 case OfferType.ClickToTrialOneDollar:
+                case OfferType.SubscriptionWeek:
                     features = ProvideTrialFeatures(offerwallTunnel);
                     break;
 
