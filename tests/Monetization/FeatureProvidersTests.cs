@@ -96,7 +96,7 @@ namespace Tests.Monetization
 
             var trial = For(Products.Business2020TrialSubscription);
             Assert.Same(CheckoutTextProvider.OneWeekTrial, trial);
-            Assert.Equal("Features of both products\n- Convert videos at full speed\n- Convert to MP3\n\n\n\nSpecial offer", trial.Description);
+            Assert.Equal("Features of the 2 products\n- Convert videos at full speed\n- Convert to MP3\n\n\n\nSpecial offer", trial.Description);
             Assert.Equal("Special price\nYou will be charged %price% on %date%.\nCancel the trial at any time.", trial.CheckoutFooter);
             Assert.Equal(new[] { "The payment failed.", "Thank you for your purchase!", "Loading the checkout..." },
                 new[] { trial.ErrorPopupText, trial.SuccessPopupText, trial.LoadingPopupText });
@@ -123,7 +123,8 @@ namespace Tests.Monetization
             var cart = Cart(survey);
             Assert.Equal("Convert videos at full speed", cart.AllFeatures.ProductFeatures[0]);
             Assert.Equal("Priority support", cart.AllFeatures.Mp3ProductFeatures[0]);
-            Assert.Equal("Features of both products", cart.OneWeekTrial.InAppCheckoutTwoProductFeaturesTitle);
+            Assert.Equal("Features of the 2 products", cart.OneWeekTrial.InAppCheckoutTwoProductFeaturesTitle);
+            Assert.Equal("Features of the 3 products", cart.OneWeekTrial.Mp3InAppCheckoutTwoProductFeaturesTitle);
             Assert.Equal(0, survey.Asked);
 
             Roll<FileCountSurveyMainSplitTest>(true);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Resources;
 using Monetization.Packs;
 using Monetization.Payments;
 using Monetization.Services.TextProviders.AdditionalItems;
@@ -29,17 +30,24 @@ namespace Tests.Monetization
             Assert.Equal(new[] { "Buy the Mega Pack", "Trial", "Subscription", "Lifetime", "For business and commercial use" },
                 new[] { trial.PurchaseHeader, trial.DescriptionTextForWeekSubscriptionOffer, trial.DescriptionTextForMonthSubscriptionOffer, trial.DescriptionTextForUnlimitedOffer, trial.BusinessPackSubheader });
             Assert.Null(trial.PurchaseBodyAdditionalDescriptionText);
+            Assert.Contains("80", new MegaPackEverywhereNewDesignFormsTextProvider().PurchaseBodyDescriptionText);
 
             var installed = All<IPackInstalledTextProvider>();
             Assert.All(installed, i => Assert.False(string.IsNullOrEmpty(i.PackInstalledWindowTitle) || string.IsNullOrEmpty(i.PackInstalledWindowText) || string.IsNullOrEmpty(i.PackInstalledButtonText)));
             var gold = new GoldPackInstalledTextProvider();
             Assert.Equal(new[] { "Gold Pack installed", "The Gold Pack was installed successfully.", "OK" },
                 new[] { gold.PackInstalledWindowTitle, gold.PackInstalledWindowText, gold.PackInstalledButtonText });
+            var named = new PackInstalledTextProvider("Gold Pack");
+            Assert.All(new[] { named.PackInstalledWindowTitle, named.PackInstalledWindowText }, t => Assert.Contains("Gold Pack", t));
 
             var king = new KingLevelFormsTextProvider();
             Assert.Equal(new[] { "Download in high quality", "Convert to MP3 and AVI", "No branding", "Free updates" }, king.KingPackFeatures);
             Assert.Equal("Buy", king.PayWithCardButtonText);
             Assert.Equal("Install the Web Pack", new WebPackInAppPaymentTextProvider().Title);
+            // ExitOfferTextProvider touches WPF's Application, so its subheader format is checked alone.
+            var part2 = new ResourceManager("Monetization.Resources.Monetization", typeof(BasePack).Assembly).GetString("ExitOfferSubheaderPart2");
+            Assert.Contains("€", string.Format(part2, Currency.Euro.ToCurrencySign()));
+            Assert.NotEqual(string.Format(part2, Currency.Usd.ToCurrencySign()), string.Format(part2, Currency.Euro.ToCurrencySign()));
         }
 
         [Fact]
