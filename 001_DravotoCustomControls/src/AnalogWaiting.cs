@@ -246,6 +246,7 @@ namespace Dravoto.CustomControls
             // replaces it.
             UnsubscribeToTemplatePartsEvents();
             SourceInitialized -= AnalogWaiting_SourceInitialized;
+            KeyUp -= AnalogWaiting_KeyUp;
 
             base.OnApplyTemplate();
 
@@ -293,6 +294,8 @@ namespace Dravoto.CustomControls
 
             if (_image == null || _inverseImage == null) return;
 
+            if (FindName(AnimationImage) != null) UnregisterName(AnimationImage);
+            if (FindName(InversedAnimationImage) != null) UnregisterName(InversedAnimationImage);
             RegisterName(AnimationImage, _image);
             RegisterName(InversedAnimationImage, _inverseImage);
 
@@ -310,13 +313,14 @@ namespace Dravoto.CustomControls
 
             if (_mainBorder == null) return;
 
+            if (FindName(WindowBasement) != null) UnregisterName(WindowBasement);
             RegisterName(WindowBasement, _mainBorder);
 
             _windowShowAnimation = (Storyboard) TryFindResource(WindowShowAnimation);
 
             var hideAnimation = (Storyboard) TryFindResource(WindowHideAnimation);
 
-            _windowHideAnimation = hideAnimation.Clone();
+            _windowHideAnimation = hideAnimation?.Clone();
         }
 
         private void SubscribeToTemplatePartsEvents()

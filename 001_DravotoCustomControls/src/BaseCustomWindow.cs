@@ -130,7 +130,7 @@ namespace Dravoto.CustomControls
         }
 
         public static readonly DependencyProperty ShowAnimationTypeProperty
-            = DependencyProperty.Register("ShowAnumationType", typeof (AnimationType), typeof (BaseCustomWindow),
+            = DependencyProperty.Register("ShowAnimationType", typeof (AnimationType), typeof (BaseCustomWindow),
                                           new PropertyMetadata(AnimationType.None, OnShowAnimationTypeChanged));
 
         /// <summary>

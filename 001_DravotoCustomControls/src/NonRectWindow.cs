@@ -722,7 +722,11 @@ namespace Dravoto.CustomControls
       MaxButton.Content = "Normal";
       WindowState = WindowState.Normal;
       UpdateMenuItems(WindowState.Normal);
-      if (_allowsResizeChanged) AllowsResizing = _tempAllowResize;
+      if (_allowsResizeChanged)
+      {
+        AllowsResizing = _tempAllowResize;
+        _allowsResizeChanged = false;
+      }
     }
 
     private void MinButton_Click(object sender, RoutedEventArgs e)

@@ -199,7 +199,7 @@ namespace Dravoto.CustomControls
                 // The initial size scales MaxHeight by the progress ratio, without the indent used
                 // in the callback. Zero collapses the disc. An even value d sets Width d−1 and
                 // Height d, and an odd value leaves the template's size as it is.
-                var progressDiameter = (int)(EllipseProgress.MaxHeight * Progress / MaxProgress);
+                var progressDiameter = MaxProgress > 0 ? (int)(EllipseProgress.MaxHeight * Progress / MaxProgress) : 0;
                 if (progressDiameter == 0)
                 {
                     EllipseProgress.Width = EllipseProgress.Height = 0;
@@ -226,6 +226,10 @@ namespace Dravoto.CustomControls
 
             // These handlers resize EllipseProgress, so they are attached only after it has been
             // looked up above.
+            MouseEnter -= ProgressButton_MouseEnter;
+            MouseLeave -= ProgressButton_MouseLeave;
+            PreviewMouseDown -= ProgressButton_PreviewMouseDown;
+            PreviewMouseUp -= ProgressButton_PreviewMouseUp;
             MouseEnter += ProgressButton_MouseEnter;
             MouseLeave += ProgressButton_MouseLeave;
             PreviewMouseDown += ProgressButton_PreviewMouseDown;

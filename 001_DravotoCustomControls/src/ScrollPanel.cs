@@ -88,7 +88,7 @@ namespace Dravoto.CustomControls
             new PropertyMetadata(DefaultContinuosMovingDelay, OnContinuosMovingDelayChanged));
         
         public static readonly DependencyProperty ContinuosMovingIntervalProperty =
-            DependencyProperty.Register("ContinuosMovingInterval", typeof(int), typeof(ScrollPanel),
+            DependencyProperty.Register("ContinuousMovingInterval", typeof(int), typeof(ScrollPanel),
             new PropertyMetadata(DefaultContinuosMovingInterval, OnDefaultContinuosMovingIntervalChanged));
 
         /// <summary>
@@ -162,12 +162,10 @@ namespace Dravoto.CustomControls
             {
                 if (control.MovingHost != null)
                 {
-                    // Only valid indices shift the host. The shift is subtracted from the current
-                    // offset, so it is relative to wherever the host already is.
+                    // Only valid indices move the host, to that many item widths left of the start.
                     if ((int) e.NewValue >= 0 && (int) e.NewValue < control.Items.Count)
                     {
-                        Canvas.SetLeft(control.MovingHost,
-                                       Canvas.GetLeft(control.MovingHost) - (int) e.NewValue*control.ItemWidth);
+                        Canvas.SetLeft(control.MovingHost, -(int) e.NewValue*control.ItemWidth);
                         control.UpdateItemsPosition();
                     }
                 }
@@ -255,6 +253,9 @@ namespace Dravoto.CustomControls
             LeftFillBorder = GetTemplateChild(PartLeftFillBorder) as Border;
             RightFillBorder = GetTemplateChild(PartRightFillBorder) as Border;
 
+            MouseWheel -= ScrollPanel_MouseWheel;
+            Loaded -= ScrollPanel_Loaded;
+            SizeChanged -= ScrollPanel_SizeChanged;
             MouseWheel += ScrollPanel_MouseWheel;
             Loaded += ScrollPanel_Loaded;
             // Window.GetWindow returns null when the control is not yet in a window, and then
@@ -262,6 +263,7 @@ namespace Dravoto.CustomControls
             var parentWindow = Window.GetWindow(this);
             if (parentWindow != null)
             {
+                parentWindow.StateChanged -= ParentWindowStateChanged;
                 parentWindow.StateChanged += ParentWindowStateChanged;
             }
 
@@ -279,12 +281,13 @@ namespace Dravoto.CustomControls
             }
             if (window.WindowState == WindowState.Normal)
             {
-                // Index 0 needs no shift; for any other index, that many item widths are
-                // subtracted from the current position.
+                // Index 0 needs no shift; for any other index, the host moves back to that item.
+                // The index is used once, so a restore from minimized does not reapply it.
                 if (_firstItemIndexBeforeMaximize > 0 && _firstItemIndexBeforeMaximize < Items.Count)
                 {
-                    Canvas.SetLeft(MovingHost, Canvas.GetLeft(MovingHost) - _firstItemIndexBeforeMaximize*ItemWidth);
+                    Canvas.SetLeft(MovingHost, -_firstItemIndexBeforeMaximize*ItemWidth);
                 }
+                _firstItemIndexBeforeMaximize = 0;
             }
         }
 
@@ -294,7 +297,7 @@ namespace Dravoto.CustomControls
             {
                 if (MovingHost != null)
                 {
-                    Canvas.SetLeft(MovingHost, Canvas.GetLeft(MovingHost) - StartItemIndex*ItemWidth);
+                    Canvas.SetLeft(MovingHost, -StartItemIndex*ItemWidth);
                 }
             }
             // The recompute after shifting clamps the offset if the start index would leave empty
@@ -346,7 +349,7 @@ namespace Dravoto.CustomControls
             // gives −3.02, which rounds to −3, so the index is 3.
             var leftItemIndexLocal = (int)Math.Abs(Math.Round(Canvas.GetLeft(MovingHost)/ItemWidth));
             double availableWidth = ActualWidth - LeftScrollButton.ActualWidth - RightScrollButton.ActualWidth;
-            var itemsOnScreen = (int)Math.Floor(availableWidth/ItemWidth);
+            var itemsOnScreen = Math.Max(1, (int)Math.Floor(availableWidth/ItemWidth));
             // With more room than items, every item is shown and the host slides back to the start
             // by adding back the scrolled-off width.
             if (itemsOnScreen > Items.Count)

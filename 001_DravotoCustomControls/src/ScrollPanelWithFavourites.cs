@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -100,7 +101,7 @@ namespace Dravoto.CustomControls
       typeMetadata: new PropertyMetadata(DefaultContinuosMovingDelay, OnContinuosMovingDelayChanged));
 
     public static readonly DependencyProperty ContinuosMovingIntervalProperty = DependencyProperty.Register(
-      name: "ContinuosMovingInterval",
+      name: nameof(ContinuousMovingInterval),
       propertyType: typeof(int),
       ownerType: typeof(ScrollPanelWithFavourites),
       typeMetadata: new PropertyMetadata(DefaultContinuosMovingInterval, OnDefaultContinuosMovingIntervalChanged));
@@ -130,7 +131,19 @@ namespace Dravoto.CustomControls
           return Items.Count;
         }
 
-        return Items.Cast<FrameworkElement>().Count(item => item != null && item.Visibility == Visibility.Visible);
+        return VisibleItems.Count();
+      }
+    }
+
+    /// <summary>
+    /// The items that ItemsCount counts, in order; items that are no elements count as visible.
+    /// </summary>
+    private IEnumerable<object> VisibleItems
+    {
+      get
+      {
+        return Items.Cast<object>().Where(item => !HideInvisibleItems
+          || item != null && (!(item is FrameworkElement element) || element.Visibility == Visibility.Visible));
       }
     }
 
@@ -179,8 +192,7 @@ namespace Dravoto.CustomControls
         return;
       }
 
-      Canvas.SetLeft(itemsScrollControl.MovingHost,
-        Canvas.GetLeft(itemsScrollControl.MovingHost) - (int) e.NewValue*itemsScrollControl.ItemWidth);
+      Canvas.SetLeft(itemsScrollControl.MovingHost, -(int) e.NewValue*itemsScrollControl.ItemWidth);
       itemsScrollControl.UpdateItemsPosition();
     }
 
@@ -321,11 +333,16 @@ namespace Dravoto.CustomControls
       LeftPanel.MouseDown += LeftCirclesPanel_PreviewMouseDown;
       RightPanel.MouseDown += RightCirclesPanel_PreviewMouseDown;
 
+      MouseWheel -= ScrollPanel_MouseWheel;
+      Loaded -= ScrollPanel_Loaded;
+      SizeChanged -= ScrollPanel_SizeChanged;
+      SizeChanged -= RefreshScrollbarView;
       MouseWheel += ScrollPanel_MouseWheel;
       Loaded += ScrollPanel_Loaded;
       Window window = Window.GetWindow(this);
       if (window != null)
       {
+        window.StateChanged -= ParentWindowStateChanged;
         window.StateChanged += ParentWindowStateChanged;
       }
       SizeChanged += ScrollPanel_SizeChanged;
@@ -368,8 +385,9 @@ namespace Dravoto.CustomControls
       {
         if (_firstItemIndexBeforeMaximize > 0 && _firstItemIndexBeforeMaximize < ItemsCount)
         {
-          Canvas.SetLeft(MovingHost, Canvas.GetLeft(MovingHost) - _firstItemIndexBeforeMaximize*ItemWidth);
+          Canvas.SetLeft(MovingHost, -_firstItemIndexBeforeMaximize*ItemWidth);
         }
+        _firstItemIndexBeforeMaximize = 0;
       }
     }
 
@@ -377,7 +395,7 @@ namespace Dravoto.CustomControls
     {
       if (StartItemIndex > 0 && StartItemIndex < ItemsCount && MovingHost != null)
       {
-        Canvas.SetLeft(MovingHost, Canvas.GetLeft(MovingHost) - StartItemIndex*ItemWidth);
+        Canvas.SetLeft(MovingHost, -StartItemIndex*ItemWidth);
       }
       UpdateItemsPosition();
     }
@@ -415,7 +433,7 @@ namespace Dravoto.CustomControls
       var leftIndex = (int) Math.Abs(Math.Round(Canvas.GetLeft(this.MovingHost)/ItemWidth));
       var totalWidth = ActualWidth - LeftScrollButton.ActualWidth - RightScrollButton.ActualWidth;
       var totalVisibleItemsInContainer =
-        (int) Math.Floor(totalWidth/ItemWidth);
+        Math.Max(1, (int) Math.Floor(totalWidth/ItemWidth));
 
       if (totalVisibleItemsInContainer > ItemsCount)
       {
@@ -440,8 +458,8 @@ namespace Dravoto.CustomControls
       RightItemIndex = rightIndex;
       LeftScrollButton.IsEnabled = LeftItemIndex != 0;
       RightScrollButton.IsEnabled = !(RightItemIndex == ItemsCount - 1);
-      LeftElement = Items[leftIndex] as FrameworkElement;
-      RightElement = Items[rightIndex] as FrameworkElement;
+      LeftElement = VisibleItems.ElementAt(leftIndex) as FrameworkElement;
+      RightElement = VisibleItems.ElementAt(rightIndex) as FrameworkElement;
     }
 
     private void MoveTimerTick(object sender, EventArgs e)

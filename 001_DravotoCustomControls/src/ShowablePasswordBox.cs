@@ -14,7 +14,7 @@ namespace Dravoto.CustomControls
       nameof(Password),
       typeof (string),
       typeof (ShowablePasswordBox),
-      new PropertyMetadata(string.Empty, OnPasswordChanged));
+      new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnPasswordChanged));
 
     /// <summary>
     /// Обработчик события изменения свойства Password
@@ -154,7 +154,7 @@ namespace Dravoto.CustomControls
         }
       }
 
-      if (!string.IsNullOrWhiteSpace(Password)) OnPasswordChanged(this, new DependencyPropertyChangedEventArgs(PasswordProperty, Password, Password));
+      if (!string.IsNullOrEmpty(Password)) OnPasswordChanged(this, new DependencyPropertyChangedEventArgs(PasswordProperty, Password, Password));
 
       SubscribeToTemplatePartEvents();
     }
