@@ -37,9 +37,11 @@ namespace AlvaLin
             
         private void ProcessDetect(SingleVideoInfo info, DetectMode level)
         {
-            for (int i = 0; i < info.VideoLink.Count; ++i)
+            // A failed detection removes its link from VideoLink, so the links are queued from a copy.
+            QualityInfo[] links = info.VideoLink.ToArray();
+            for (int i = 0; i < links.Length; ++i)
             {
-                QualityInfo qInfoLocal = info.VideoLink[i];
+                QualityInfo qInfoLocal = links[i];
                 if (level == DetectMode.Fast || qInfoLocal.m_protocol == Protocol.RTMP)
                 {
                     ThreadPool.QueueUserWorkItem((o) => ProcessDetectResult(DetectorHelper.ProcessNormalDetect(qInfoLocal)) );

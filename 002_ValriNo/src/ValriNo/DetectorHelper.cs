@@ -91,6 +91,7 @@ namespace ValriNo
             if (detectResult.isAlive && response != null)
             {                
                 info.m_size = response.ContentLength;
+                response.Close();
                 return true;
             }
             return false;
@@ -220,9 +221,10 @@ namespace ValriNo
                     QualityInfo = l,
                     isAlive = true
                 };
+                string tmpFile = null;
                 try
                 {
-                    string tmpFile = Path.GetTempFileName();
+                    tmpFile = Path.GetTempFileName();
                     using (Stream responseStream = GetResponceStream(detectResult))
                     {
                         using (FileStream fs = new FileStream(tmpFile, FileMode.Open, FileAccess.Write))
@@ -273,6 +275,7 @@ namespace ValriNo
                     return detectResult;
                 }
                 mSource.Close();
+                File.Delete(tmpFile);
                 return detectResult;
             }
         }
@@ -310,7 +313,18 @@ namespace ValriNo
             byte[] b = (byte[])data.GetSafeArray();
             System.IntPtr p = System.Runtime.InteropServices.Marshal.AllocHGlobal(b.Length);
             System.Runtime.InteropServices.Marshal.Copy(b, 0, p, b.Length);
-            r.preview = new System.Drawing.Bitmap(data.Width, data.Height, stride, pixelFormat, p);
+            try
+            {
+                // The frame only wraps the buffer, so the preview is a copy that owns its pixels.
+                using (var frame = new System.Drawing.Bitmap(data.Width, data.Height, stride, pixelFormat, p))
+                {
+                    r.preview = new System.Drawing.Bitmap(frame);
+                }
+            }
+            finally
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(p);
+            }
         }
 
         private static void ProcessOpen(FMMediaSourceLib.MediaSourceFile mSource, DetectResult r)
