@@ -39,7 +39,8 @@ namespace Tests.ValriNo
             byte[] read = null;
             Assert.True(Misc.GetByteSequenceFromFile(path, 10, 20, ref read));
             Assert.Equal(bytes.Skip(10).Take(10), read);
-            Assert.False(Misc.GetByteSequenceFromFile(path, 90, 100, ref read));
+            Assert.True(Misc.GetByteSequenceFromFile(path, 90, 100, ref read));
+            Assert.Equal(bytes.Skip(90), read);
             File.Delete(path);
 
             GlobalSettings.GlobalSettings.Init(new GlobalInfo());
@@ -71,6 +72,7 @@ namespace Tests.ValriNo
             Assert.Equal("200", dur);
             Assert.Equal(5 * 1024 * 1024, Misc.TotalBytes("5 Mb"));
             Assert.Equal(12.5 * 1024, Misc.TotalBytes("12,5 Kb"));
+            Assert.Equal(12.5 * 1024, Misc.TotalBytes("Size: 12,5 Kb"));
         }
 
         [Fact]
@@ -87,12 +89,13 @@ namespace Tests.ValriNo
         [Fact]
         public void VideoInfo_is_filled_from_page_text()
         {
-            const string page = "<a href=\"/watch/7\">Cats</a><img src=\"//img.example/7.jpg\"><span>4:05</span>";
+            const string page = "<a href=\"/watch/7\">Cats</a><img src=\"//img.example/7.jpg\"><span>4:05</span><b>1,234,567 views</b>";
             var info = new VideoInfo(page, new Regex("href=\"([^\"]+)\""), new Regex(">([A-Za-z]+)</a>"),
-                new Regex("src=\"([^\"]+)\""), new Regex("<span>([0-9:]+)</span>"));
+                new Regex("src=\"([^\"]+)\""), new Regex("<span>([0-9:]+)</span>"), popularityMatch: new Regex("<b>(.+) views</b>"));
             Assert.Equal("Cats", info.Title);
             Assert.Equal("http://img.example/7.jpg", info.ThumbnailUrl);
             Assert.Equal(245, info.Duration);
+            Assert.Equal(1234567, info.Views);
             Assert.Equal("www.youtube.com/watch/7", info.Url);
         }
     }

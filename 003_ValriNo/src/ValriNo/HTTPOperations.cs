@@ -193,11 +193,11 @@ namespace ValriNo
                 // With no body, the POST carries an explicit Content-Length of zero.
                 req.ContentLength = 0;
             }
-            HttpWebResponse resp = GlobalSettings.HttpGen.Instance().GetResponse(req);
-            StreamReader strmRdr = new StreamReader(resp.GetResponseStream(), System.Text.Encoding.UTF8);
-            htmlDoc = strmRdr.ReadToEnd();
-            strmRdr.Close();
-            resp.Close();
+            using (HttpWebResponse resp = GlobalSettings.HttpGen.Instance().GetResponse(req))
+            using (StreamReader strmRdr = new StreamReader(resp.GetResponseStream(), System.Text.Encoding.UTF8))
+            {
+                htmlDoc = strmRdr.ReadToEnd();
+            }
         }
 
         /// <summary>

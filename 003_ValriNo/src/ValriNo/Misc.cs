@@ -590,9 +590,9 @@ namespace ValriNo
                 byteSeq = null;
                 FileStream fsys = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                 long length = fsys.Length;
-                // Both ends must lie inside the file, so finalPos is at most length - 1. For a
-                // 100-byte file, 10 and 20 read offsets 10 to 19, while 90 and 100 return false.
-                if (startPos >= length || finalPos >= length)
+                // finalPos is exclusive, so it may equal the length. For a 100-byte file, 10 and 20
+                // read offsets 10 to 19, and 90 and 100 read the last ten bytes.
+                if (startPos >= length || finalPos > length)
                 {
                     fsys.Close();
                     return false;
@@ -638,15 +638,15 @@ namespace ValriNo
             // The timeout is in milliseconds, about 27.8 hours.
             req.Timeout = 99999000;
             // Exceptions from the request or the read are not caught in this method, unlike the
-            // file and length helpers.
-            HttpWebResponse resp = GlobalSettings.HttpGen.Instance().GetResponse(req);
-            BinaryReader reader = new BinaryReader(resp.GetResponseStream());
-            // ReadBytes returns fewer bytes if the stream ends first, and an empty result gives
-            // false. If the server ignores the range and sends the whole file, the bytes come from
-            // offset 0.
-            byteSeq = reader.ReadBytes(finalPos - startPos);
-            resp.Close();
-            reader.Close();
+            // file and length helpers; the response is closed either way.
+            using (HttpWebResponse resp = GlobalSettings.HttpGen.Instance().GetResponse(req))
+            using (BinaryReader reader = new BinaryReader(resp.GetResponseStream()))
+            {
+                // ReadBytes returns fewer bytes if the stream ends first, and an empty result gives
+                // false. If the server ignores the range and sends the whole file, the bytes come
+                // from offset 0.
+                byteSeq = reader.ReadBytes(finalPos - startPos);
+            }
             if (byteSeq == null || byteSeq.Length == 0)
             {
                 return false;
@@ -790,7 +790,7 @@ namespace ValriNo
         public static double TotalBytes(string p)
         {
             double bytes = 0;
-            Match match = Regex.Match(p, @"(\d+,{0,1}\d*)*");
+            Match match = Regex.Match(p, @"(\d+,{0,1}\d*)");
             if (match.Success)
             {
                 // The comma is a decimal separator, turned into a dot and parsed with the

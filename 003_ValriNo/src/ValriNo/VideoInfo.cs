@@ -282,7 +282,7 @@ namespace ValriNo
 
             if (match.Success)
             {
-                Match m = Regex.Match(match.Groups[1].Value.Replace("\u00A0", ""), @"([0-9]+)");
+                Match m = Regex.Match(Regex.Replace(match.Groups[1].Value, "[\u00A0 ,.]", ""), @"([0-9]+)");
                 if (m.Success)
                 {
                     _views = Convert.ToInt32(m.Groups[1].Value);
