@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Web;
 using Analytics;
 using Analytics.Events.FVC;
 using Common.Tools;
@@ -63,7 +64,7 @@ namespace Monetization.Payments
                 paymentAmount = _advancedSubscription.AfterPaymentPrice;
             }
             
-            var uri = String.Format(url, paymentAmount.ToString(CultureInfo.InvariantCulture), country, custom, _productId, _currency);
+            var uri = String.Format(url, paymentAmount.ToString(CultureInfo.InvariantCulture), country, HttpUtility.UrlEncode(custom), HttpUtility.UrlEncode(_productId), _currency);
 
             if (_discountAmount > 0)
             {

@@ -107,6 +107,8 @@ namespace Tests.MonetizationPayments
                 new ShoppingCartUriProvider(Environment.Production).ProvideUri(values).AbsoluteUri);
             Assert.Equal("https://fs.example/store/p?tags=total%3d1%2ctotal_eur%3d1&referrer=r&currency=EUR",
                 new FastspringUriProvider(new EuroCurrency(), new Uri("https://fs.example/store")).ProvideUri(values).AbsoluteUri);
+            values.Referrer = "a+b/c=";
+            Assert.Equal("a+b/c=", Query(new FastspringUriProvider(new EuroCurrency(), new Uri("https://fs.example/store")).ProvideUri(values).AbsoluteUri)["referrer"]);
         }
 
         class EuroCurrency : IOfferCurrencyProvider
@@ -122,11 +124,11 @@ namespace Tests.MonetizationPayments
             var fallback = new DefaultUriProvider(new Uri("https://fallback.example/pay?x=1"));
             var analytics = new Recorder();
 
-            var payPal = WithSession(new ServerSuppliedPayPalPayment("mega", 20m, "de-DE", null, Environment.Production, analytics, null, "EUR", fallback,
+            var payPal = WithSession(new ServerSuppliedPayPalPayment("mega & co", 20m, "de-DE", null, Environment.Production, analytics, null, "EUR", fallback,
                 new PayPalAdvancedSubscriptionModel { FirstPaymentPrice = 1m, FirstPeriodLength = 7, FirstPeriodTimeUnit = "D", AfterPaymentPrice = 25m }));
             var link = payPal.GenerateLink();
             Assert.StartsWith("https://www.paypal.com/cgi-bin/webscr?cmd=_xclick&", link);
-            Assert.Equal(new[] { "25", "DE", "mega", "EUR", "1", "7", "D" },
+            Assert.Equal(new[] { "25", "DE", "mega & co", "EUR", "1", "7", "D" },
                 new[] { "amount", "country", "item_name", "currency_code", "a1", "p1", "t1" }.Select(k => Query(link)[k]));
             Assert.Equal(Session.ToString(), Decode(Query(link)["custom"]));
 

@@ -30,7 +30,7 @@ namespace Monetization.Payments.DefaultPaymentUriProviders
             }
             if (!string.IsNullOrEmpty(queryParameters.Referrer))
             {
-                queryParameterValues["referrer"] = queryParameters.Referrer;
+                queryParameterValues["referrer"] = HttpUtility.UrlEncode(queryParameters.Referrer);
             }
             if (currency == Currency.Euro)
             {
