@@ -41,6 +41,8 @@ namespace DownloaderCommon {
 
             using (curlProcess) {
                 curlProcess.Start();
+                // Drains the error stream, so curl never blocks on a full pipe.
+                curlProcess.BeginErrorReadLine();
                 var output = curlProcess.StandardOutput.ReadToEnd();
 
                 curlProcess.WaitForExit(_curlProcessWaitingTimeMilliseconds);

@@ -72,7 +72,7 @@ namespace DownloaderCommon {
 
         private void OnResourceAccessibilityChecked(object sender, Downloader.ResourceAccessibilityCheckedEventArgs args) {
             if (args.AccessibilityInfo.Any(info => info.Value.Item2 >= 300)) {
-                var firstInfo = args.AccessibilityInfo.First();
+                var firstInfo = args.AccessibilityInfo.First(info => info.Value.Item2 >= 300);
                 if (Configuration.IsEnabled<Toggling.FoundlingBuildConfigToggle>()) {
                     _analytics.HandleEvent(new ReceivedWithFailEvent(string.Format("status code: {0}; url: {1}", firstInfo.Value.Item2, firstInfo.Value.Item1)));
                 }

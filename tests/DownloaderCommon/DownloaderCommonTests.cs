@@ -70,6 +70,9 @@ namespace Tests.DownloaderCommon
                 Assert.Equal(pair.Value.Item2, error.GetMessageCategory());
             }
             Assert.Equal(ErrorMessageCategory.InitializationError, new DownloadError(DownloadError.InitializationError).GetMessageCategory());
+            ConversionError noError = null;
+            Assert.True(noError == null);
+            Assert.True(ConversionError.CantCreateDirectory != null);
 
             LocalizableDescriptionAttribute.ResourceManager = new Texts();
             var description = (DescriptionAttribute)typeof(ErrorMessageCategory).GetField("CannotSave").GetCustomAttributes(typeof(DescriptionAttribute), false).Single();
@@ -143,6 +146,9 @@ namespace Tests.DownloaderCommon
             Assert.True(done.Wait(5000));
             SpinWait.SpinUntil(() => queue.IsAvailable, 5000);
             Assert.Equal(new[] { "A", "C" }, log);
+
+            queue.Queue(new QueueAction(() => throw new InvalidOperationException()));
+            Assert.True(SpinWait.SpinUntil(() => queue.IsAvailable, 5000));
         }
 
         [Fact]

@@ -77,6 +77,23 @@ namespace Tests.DownloaderCommon
             Assert.Null(completed);
             Assert.Equal(ConversionError.CantCreateDirectory, (ConversionError)action.Error);
             Assert.Equal(ErrorMessageCategory.CannotCreateDirectory, action.Error.GetMessageCategory());
+            Assert.True(File.Exists(broken) && File.Exists(audio));
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void A_stop_while_ffmpeg_runs_stands()
+        {
+            var video = MakeInputs(out var audio);
+            var action = new VideoAudioMixAction(video, audio, Path.Combine(_folder, "stopped.mkv"), new FfmpegHelper(), FormatType.MKV);
+            var completed = false;
+            action.Completed += (s, e) => completed = true;
+            action.Start(null);
+            action.Stop();
+            SpinWait.SpinUntil(() => !File.Exists(audio), 60000);
+            Thread.Sleep(500);
+            Assert.Equal(State.Stopped, action.State);
+            Assert.False(completed);
             Directory.Delete(_folder, true);
         }
     }

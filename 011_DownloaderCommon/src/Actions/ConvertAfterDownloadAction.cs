@@ -103,6 +103,7 @@ namespace DownloaderCommon.Actions
 
         public void Restart()
         {
+            _currentAction = _downloadAction;
             _downloadAction.Restart();
         }
         public event StateChangedEventHandler StateChanged;

@@ -215,12 +215,15 @@ namespace DownloaderCommon.Actions
         public void Restart()
         {
             Stop();
+            // The stopped downloader is being removed, so Initialize takes a new one.
+            _downloader = null;
             Initialize();
         }
 
         public void Stop()
         {
-            if (State == State.Finished)
+            // Without a timer the construction failed, and there is nothing to stop.
+            if (State == State.Finished || _progressTimer == null)
             {
                 return;
             }
@@ -405,6 +408,9 @@ namespace DownloaderCommon.Actions
 
         private void Initialize()
         {
+            DownloadManager.DownloadEnded -= DownloadManagerDownloadEnded;
+            DownloadManager.DownloadRemoved -= DownloadManagerDownloadRemoved;
+            DownloadManager.ResourceAccessibilityChecked -= ResourceAccessibilityCheckedHandler;
             DownloadManager.DownloadEnded += DownloadManagerDownloadEnded;
             DownloadManager.DownloadRemoved += DownloadManagerDownloadRemoved;
             DownloadManager.ResourceAccessibilityChecked += ResourceAccessibilityCheckedHandler;
@@ -548,14 +554,20 @@ namespace DownloaderCommon.Actions
         private void StopTimerAndRemoveDownload()
         {
             _progressTimer.Stop();
+            var downloader = _downloader;
             ThreadPool.QueueUserWorkItem(_ =>
             {
-                DownloadManager.RemoveDownload(_downloader);
+                DownloadManager.RemoveDownload(downloader);
             });
         }
 
         private void DownloadManagerDownloadRemoved(object sender, DownloaderEventArgs e)
         {
+            if (e.Downloader != _downloader)
+            {
+                return;
+            }
+
             DownloadManager.ResourceAccessibilityChecked -= ResourceAccessibilityCheckedHandler;
 
             if (State == State.Stopped)
@@ -566,12 +578,12 @@ namespace DownloaderCommon.Actions
 
         private void DownloadManagerDownloadEnded(object sender, DownloaderEventArgs e)
         {
-            DownloadManager.ResourceAccessibilityChecked -= ResourceAccessibilityCheckedHandler;
-
             if (e.Downloader != _downloader)
             {
                 return;
             }
+
+            DownloadManager.ResourceAccessibilityChecked -= ResourceAccessibilityCheckedHandler;
 
             if (State == State.Error)
             {

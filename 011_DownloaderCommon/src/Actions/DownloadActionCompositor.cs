@@ -152,7 +152,7 @@ namespace DownloaderCommon.Actions
         /// </summary>
         public System.TimeSpan EstimatedTime
         {
-            get { return _actions.Max(action => action.EstimatedTime);}
+            get { return _actions.Select(action => action.EstimatedTime).DefaultIfEmpty().Max();}
         }
 
         /// <summary>

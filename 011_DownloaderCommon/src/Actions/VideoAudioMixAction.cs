@@ -37,18 +37,13 @@ namespace DownloaderCommon.Actions
                 return directoryError;
             try
             {
-                try
-                {
-                    var args = _formatType == FormatType.MKV
-                        ? "-i \"{0}\" -i \"{1}\" -codec copy -y -nostdin -f matroska \"{2}\""
-                        : "-i \"{0}\" -i \"{1}\" -codec copy -y -nostdin -f mp4 \"{2}\"";
-                    //http://ffmpeg.org/ffmpeg.html#toc-Description
-                    _ffmpegHelper.Start(args, _inputVideoFile, _inputAudioFile, _outputFile);
-                }
-                finally
-                {
-                    DeleteInputFiles();
-                }
+                var args = _formatType == FormatType.MKV
+                    ? "-i \"{0}\" -i \"{1}\" -codec copy -y -nostdin -f matroska \"{2}\""
+                    : "-i \"{0}\" -i \"{1}\" -codec copy -y -nostdin -f mp4 \"{2}\"";
+                //http://ffmpeg.org/ffmpeg.html#toc-Description
+                _ffmpegHelper.Start(args, _inputVideoFile, _inputAudioFile, _outputFile);
+                // The inputs go only after a successful mix, so a restart can mix them again.
+                DeleteInputFiles();
             }
             catch (Exception)
             {
@@ -102,6 +97,9 @@ namespace DownloaderCommon.Actions
             var task = new Task<IError>(StartVideoAudioJoin);
             task.ContinueWith(task1 =>
             {
+                // A stop while ffmpeg ran stands; the result does not override it.
+                if (State == State.Stopped)
+                    return;
                 if (task1.Result != null)
                 {
                     Error = task1.Result;

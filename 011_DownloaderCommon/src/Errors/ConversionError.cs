@@ -32,7 +32,12 @@ namespace DownloaderCommon.Errors
 
         public static bool operator ==(ConversionError firstError, ConversionError secondError)
         {
-            return firstError.Error == secondError.Error;
+            if (ReferenceEquals(firstError, null))
+            {
+                return ReferenceEquals(secondError, null);
+            }
+
+            return firstError.Equals(secondError);
         }
 
         public static bool operator !=(ConversionError firstError, ConversionError secondError)

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using DownloaderCommon.Actions;
 
@@ -61,7 +62,14 @@ namespace DownloaderCommon.ThreadSafeQueue
         {
             while (!CheckNextIsEmpty())
             {
-                _currentAction.Execute();
+                // A failing action must not end the loop, or the queue would never be available again.
+                try
+                {
+                    _currentAction.Execute();
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
