@@ -9,7 +9,7 @@ namespace SplitTesting
             GroupName = groupName;
         }
         
-        public static SplitTestGroup None => new SplitTestGroup("None");
+        public static SplitTestGroup None { get; } = new SplitTestGroup("None");
 
         public string GroupName { get; }
 

@@ -166,7 +166,7 @@ namespace SplitTesting
 
             if (!splitTest.TestGroups.Contains(group))
                 throw new Exception(
-                    $"Attempt to initialize test {splitTest.GetType().Name} with group {@group.GroupName} which doesn't exist in TestGroups array");
+                    $"Attempt to initialize test {splitTest.GetType().Name} with group {@group?.GroupName} which doesn't exist in TestGroups array");
 
             splitTest.Init(group);
 

@@ -123,6 +123,7 @@ namespace Tests.SplitTesting
             Assert.True(SplitTests.Get<WebOfferSplitTest>().AddedAndRolledWith(WebOfferSplitTest.Groups.Enabled));
             Assert.False(SplitTests.Get<WebOfferSplitTest>().AddedAndRolledWith(WebOfferSplitTest.Groups.Disabled));
             Assert.False(SplitTests.Get<LinkFieldFoundlingSplitTest>().Added());
+            Assert.True(SplitTestGroup.None == SplitTestGroup.None);
         }
 
         [Fact]

@@ -10,6 +10,7 @@ namespace SplitTesting.Extensions
         /// </summary>
         public static string LowerizeFirstLetter(this string inputString)
         {
+            if (inputString.Length == 0) return inputString;
             return inputString.Substring(0, 1).ToLower() + inputString.Substring(1, inputString.Length - 1);
         }
 
