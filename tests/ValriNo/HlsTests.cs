@@ -68,6 +68,8 @@ namespace Tests.ValriNo
 
                 using (var client = new WebClient())
                     Assert.Equal(chunks[0].Concat(chunks[1]).ToArray(), client.DownloadData(link));
+                using (var client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+                    Assert.Empty(client.GetByteArrayAsync(link + "0").Result);
             }
         }
     }

@@ -77,9 +77,9 @@ namespace GlobalSettings
                     var cookieContainer = new CookieContainer();
                     _cookieContainer.Add(threadId, cookieContainer);
                 }
-            }
 
-            return _cookieContainer[threadId];
+                return _cookieContainer[threadId];
+            }
         }
 
         public CookieContainer Cookie { get { return GetCookieContainerPerThread(); }}

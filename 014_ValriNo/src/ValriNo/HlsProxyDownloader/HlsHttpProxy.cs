@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
@@ -14,8 +14,8 @@ namespace ValriNo.HlsProxyDownloader
         private int _currentProxyPathId;
         private const string ProxyUrlTemplate = "http://localhost:{0}/";
         private readonly string _proxyUrl;
-        private readonly Dictionary<string, HlsDownloader> _proxyLinksToDownloaderMap =
-            new Dictionary<string, HlsDownloader>();
+        private readonly ConcurrentDictionary<string, HlsDownloader> _proxyLinksToDownloaderMap =
+            new ConcurrentDictionary<string, HlsDownloader>();
 
         public HlsHttpProxy()
         {
@@ -39,13 +39,19 @@ namespace ValriNo.HlsProxyDownloader
                 {
                     Task.Factory.StartNew(() =>
                     {
-                        _proxyLinksToDownloaderMap[context.Request.Url.Segments[1]].StartDownload(
-                            context.Response.OutputStream);
+                        // An unknown path or a failed chunk still ends the response, so the client does not wait.
+                        try
+                        {
+                            _proxyLinksToDownloaderMap[context.Request.Url.Segments[1]].StartDownload(
+                                context.Response.OutputStream);
 
-                        context.Response.OutputStream.Flush();
-                        context.Response.OutputStream.Close();
-                        context.Response.Close();
-
+                            context.Response.OutputStream.Flush();
+                        }
+                        finally
+                        {
+                            context.Response.OutputStream.Close();
+                            context.Response.Close();
+                        }
                     });
                 }
             }
@@ -53,7 +59,7 @@ namespace ValriNo.HlsProxyDownloader
 
         public string CreateDownloadLink(HlsDownloader hlsDownloader)
         {
-            _proxyLinksToDownloaderMap.Add(_currentProxyPathId.ToString(), hlsDownloader);
+            _proxyLinksToDownloaderMap[_currentProxyPathId.ToString()] = hlsDownloader;
             var proxyLink = _proxyUrl + _currentProxyPathId;
             _currentProxyPathId++;
 
