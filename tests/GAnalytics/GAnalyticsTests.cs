@@ -73,6 +73,7 @@ namespace Tests.GAnalytics
             collector.Send(ApplicationEvents.FVC_AddVideo);
             collector.Send(ApplicationEvents.FAC_Open);
             ((IWaitableCollector)collector).WaitWorkCompleted();
+            ((IWaitableCollector)collector).WaitWorkCompleted();
 
             Assert.Equal(new[]
             {

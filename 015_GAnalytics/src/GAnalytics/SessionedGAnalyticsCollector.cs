@@ -74,7 +74,11 @@ namespace GAnalytics.GAnalytics
         public void WaitWorkCompleted()
         {
             if (_sessionStarted)
+            {
                 _gAnalyticsCollector.Send(SessionControl.End);
+                // The session is over, so a second wait sends no second end.
+                _sessionStarted = false;
+            }
         }
     }
 }
