@@ -29,7 +29,7 @@ namespace Examples
                 uploader.ProgressChanged += percent => Console.WriteLine($"progress: {percent}%");
                 uploader.ResponseReceived += id => { Console.WriteLine($"video id: {id}"); done.Set(); };
                 uploader.UploadFailed += () => { Console.WriteLine("upload failed"); done.Set(); };
-                uploader.Upload(args[0], args[1], "uploaded by the example", new string[0], "private");
+                uploader.Upload(args[0], args[1], "uploaded by the example", new string[0], "private").Wait();
                 done.Wait();
                 provider.ResetAuthorization();
                 PrintRecorded();

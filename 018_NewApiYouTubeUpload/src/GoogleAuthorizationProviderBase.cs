@@ -8,6 +8,7 @@ using System.Threading;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Auth.OAuth2.Flows;
 using Google.Apis.Auth.OAuth2.Responses;
+using Google.Apis.Util.Store;
 using NewApiYouTubeUpload.Exceptions;
 using Newtonsoft.Json.Linq;
 
@@ -114,11 +115,16 @@ namespace NewApiYouTubeUpload
                     throw;
                 }
             }
+            else
+            {
+                // No credential was read yet, so the token that the broker stored is forgotten.
+                new FileDataStore(GoogleWebAuthorizationBroker.Folder).DeleteAsync<TokenResponse>("user").Wait();
+            }
         }
 
         private static bool CheckNetworkReachability()
         {
-            const int timeout = 120;
+            const int timeout = 5000;
             const string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
 
             Ping ping = new Ping();

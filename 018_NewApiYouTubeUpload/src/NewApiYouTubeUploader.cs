@@ -33,7 +33,7 @@ namespace NewApiYouTubeUpload
         /// <param name="videoDescription">The video description.</param>
         /// <param name="tags">The tags.</param>
         /// <param name="privacyStatus">The privacy status.</param>
-        public async void Upload(string filePath, string videoTitle, string videoDescription, string[] tags, string privacyStatus)
+        public async Task Upload(string filePath, string videoTitle, string videoDescription, string[] tags, string privacyStatus)
         {
             YouTubeService youTubeService = InitializeYouTubeService(_youTubeAuthorizationProvider.GetUserCredential());
 
@@ -74,7 +74,8 @@ namespace NewApiYouTubeUpload
 
         private static int GetOptimalChunkSize(long fileSize)
         {
-            var result = fileSize / 100;
+            // The resumable upload takes chunks in whole multiples of 256 KB.
+            var result = fileSize / 100 / 262144L * 262144L;
             return (int)Math.Max(262144L, result);
         }
 

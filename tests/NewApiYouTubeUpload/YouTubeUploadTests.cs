@@ -61,6 +61,14 @@ namespace Tests.NewApiYouTubeUpload
 
             Assert.Equal(GoogleAuthorizationResult.DeclinedByUser, new YouTubeAuthorizationProvider(Browser("Deny")).Authorize());
 
+            Assert.Equal(GoogleAuthorizationResult.Success, new YouTubeAuthorizationProvider(Browser("Allow")).Authorize());
+            var launched = 0;
+            var forced = new YouTubeAuthorizationProvider(url => { launched++; Browser("Allow")(url); });
+            var uploader = new NewApiYouTubeUploader(forced, true);
+            Assert.Equal(GoogleAuthorizationResult.Success, forced.Authorize());
+            Assert.Equal(1, launched);
+            Assert.Throws<FileNotFoundException>(() => uploader.Upload("missing.mp4", "t", "d", new string[0], "private").GetAwaiter().GetResult());
+
             GoogleAuthorizationProviderBase.ReachabilityHost = "nothere.invalid";
             Assert.Equal(GoogleAuthorizationResult.ConnectionError, new YouTubeAuthorizationProvider(Browser("Allow")).Authorize());
         }
