@@ -24,7 +24,7 @@ namespace Tests.Monetization
         }
 
         // Rolls the split test into its first group (Enabled) or its second (Disabled).
-        static void Roll<T>(bool enabled) where T : class, ISplitTest, new()
+        internal static void Roll<T>(bool enabled) where T : class, ISplitTest, new()
         {
             var service = new SplitTestingService(new MemoryVariantStorage(), new RemoteExperiments(), new FixedRandom(enabled ? 0 : 1));
             service.AddSplitTest<T>();

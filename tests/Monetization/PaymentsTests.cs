@@ -98,6 +98,8 @@ namespace Tests.Monetization
             var paypal = new PayPalLinkGenerator(sender, Environment.Production, null, null, "en-US", new Prices());
             var week = Link(paypal, Products.MegaPackEverywhereOneWeekSubscription, OfferType.SubscriptionWeek);
             Assert.Equal(new[] { "dravoto-mega-pack-1-week-sub-promotion", "5", "1", "7", "D" }, new[] { "item_name", "amount", "a1", "p1", "t1" }.Select(k => Query(week)[k]));
+            var promotion = Link(paypal, Products.MegaPackOneWeekSubscriptionPromotion10ExWs218, OfferType.SubscriptionWeek);
+            Assert.Equal(new[] { "dravoto-mega-pack-1-week-sub-promotion-10", "1", "7", "D" }, new[] { "item_name", "a1", "p1", "t1" }.Select(k => Query(promotion)[k]));
             var gift = Link(paypal, Products.MegaPackWeeklySubscriptionGiftCard);
             Assert.Equal(new[] { "dravoto-mega-pack-weekly-subscription-gift-card", "25", "19", null }, new[] { "item_name", "amount", "discount_amount", "a1" }.Select(k => Query(gift)[k]));
             Assert.Throws<ArgumentOutOfRangeException>(() => Link(paypal, Products.MegaPackEverywhereSale40));

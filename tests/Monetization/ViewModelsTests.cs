@@ -7,6 +7,7 @@ using Monetization.Services.DesignProviders;
 using Monetization.Services.TextProviders.PackFeatures;
 using Monetization.Services.TextProviders.PackForms;
 using Monetization.ViewModels;
+using SplitTesting.Tests;
 using Xunit;
 
 namespace Tests.Monetization
@@ -55,6 +56,9 @@ namespace Tests.Monetization
             Assert.Equal("lifetime", panel.DescriptionLabelText);
             Assert.Equal("Unlimited in DvdOffer", panel.PackFeatures.Single().FeatureText);
             Assert.True(panel.IsPackFeaturesVisible);
+            FeatureProvidersTests.Roll<BusinessOffer299SplitTest>(true);
+            Assert.Equal("Unlimited in DvdOffer", Panel(OfferType.Unlimited, OfferType.Business).NonCommercialPackFeatures.Single().FeatureText);
+            global::SplitTesting.SplitTests.Clear();
             panel.SelectedOfferType = OfferType.SubscriptionWeek;
             Assert.Equal("week", panel.DescriptionLabelText);
 

@@ -1,6 +1,7 @@
 /*
- * Runs actions on the WPF UI thread without blocking the caller. Each call queues a thread-pool
- * delegate that marshals the action through the current application's dispatcher.
+ * Runs actions on the WPF UI thread without blocking the caller. Each call queues the action on
+ * the current application's dispatcher, so actions run in the order given and a failure is raised
+ * there.
  */
 using System;
 using System.Windows;
@@ -12,18 +13,12 @@ namespace Monetization.Packs
     {
         public void Execute(Action action)
         {
-            new Action(() =>
-            {
-                Application.Current.Dispatcher.Invoke(action);
-            }).BeginInvoke(null, null);
+            Application.Current.Dispatcher.BeginInvoke(action);
         }
 
         public void Execute(Action<object> action, object parameter)
         {
-            new Action<object>(p =>
-            {
-                Application.Current.Dispatcher.Invoke(action, p);
-            }).BeginInvoke(parameter, null, null);
+            Application.Current.Dispatcher.BeginInvoke(action, parameter);
         }
     }
 }

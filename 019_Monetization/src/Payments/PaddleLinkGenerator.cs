@@ -61,8 +61,8 @@ namespace Monetization.Payments
 
 		/// <summary>
 		/// Only the three mega pack subscription products get pricing. For MegaPackOneMonth the
-		/// first period costs the initial short price and later periods the regular short price.
-		/// The trial keeps the initial short price but sets the next period to zero. Any other
+		/// first period costs the initial short price and later periods the regular short price,
+		/// and so does the trial. Any other
 		/// product yields null, which is passed to PaddlePayment as is.
 		/// </summary>
 		private IAdvancedSubscription GetAdvancedSubscription(IPaymentInfo paymentInfo)
@@ -79,7 +79,7 @@ namespace Monetization.Payments
 					return new PaddleAdvancedSubscription
 					{
 						FirstPeriodPrice = _pricesProvider.GetInitialShortPeriodPrice(),
-						NextPeriodPrice = decimal.Zero
+						NextPeriodPrice = _pricesProvider.GetShortPeriodPrice()
 					};
 				case Products.MegaPackSixMonthsSubscription:
 					return new PaddleAdvancedSubscription

@@ -187,6 +187,7 @@ namespace Monetization.Payments
                 case Products.Mp3PackOneWeekSubscriptionPromotion:
                 case Products.GoldPackOneWeekSubscriptionPromotion:
                 case Products.MegaPackEverywhereOneWeekSubscription:
+                case Products.MegaPackOneWeekSubscriptionPromotion10ExWs218:
                     return GetShortPeriodSubscriptionForRegularPack();
                 case Products.RemoveBrandingPackOneMonthSubscriptionPromotion:
                 case Products.RemoveBrandingPackSixMonthsSubscriptionPromotion:

@@ -101,7 +101,7 @@ namespace Monetization.ViewModels
             if ((bool)SplitTests.Get<BusinessOffer299SplitTest>().AddedAndRolledWith(BusinessOffer299SplitTest.Groups.Enabled))
             {
                 BusinessPackFeatures = offerFeatureProvider.Provide(OfferType.Business, _offerwallTunnel);
-                NonCommercialPackFeatures = offerFeatureProvider.Provide(OfferType.SubscriptionMonth, _offerwallTunnel);
+                NonCommercialPackFeatures = offerFeatureProvider.Provide(OfferType.Unlimited, _offerwallTunnel);
                 ShortListPackFeatures = offerFeatureProvider.Provide(OfferType.Unlimited, _offerwallTunnel);
             }
             TitleLabelText = formsTextProvider.PurchaseBodyTopText;
