@@ -107,6 +107,10 @@ namespace Tests.TrackDownloaderLib
         public void Audio_chunks_of_a_local_file_agree_with_its_tables()
         {
             AssertAgreesWithTables(new TrackDownloader(new QualityInfo(_files.Plain, new List<SerializeableCookie>()), AudioTrack), _files.Plain);
+            var parser = new AudioTableParser(_files.Plain, AudioTrack);
+            parser.ParseAudioTable();
+            var perChunk = parser.GetSampleCountInOneChunkArray().ToArray();
+            Assert.Equal(perChunk, parser.GetSampleCountInOneChunkArray());
         }
 
         [Fact]

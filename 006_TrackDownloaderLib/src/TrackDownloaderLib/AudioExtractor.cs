@@ -56,6 +56,7 @@ namespace TrackDownloaderLib
 
                 fmMuxer.Close();
                 mSource.Close();
+                File.Delete(headerPath);
             }
             return (uint)ErrorCodes.ERR_SUCCESS;
         }

@@ -56,6 +56,7 @@ namespace TrackDownloaderLib
 
             try
             {
+                sampleCountInOneChunkList.Clear();
                 int chunkCount = chunkOffset.Count;
 
                 int[] keysOfHT = new int[sampleCountInOneChunk.Count];
@@ -132,6 +133,8 @@ namespace TrackDownloaderLib
             { return State.ErrorCode.VAL_NOT_DEF; }
             try
             {
+                chunkOffset.Clear(); sampleCountInOneChunk.Clear(); sampleSize.Clear();
+                isStscProcessed = isStszProcessed = isStcoProcessed = false;
                 generalError = GetFileLength(ref fileSize);
                 if (generalError != State.ErrorCode.ALL_RIGTH)
                 { return generalError; }
@@ -274,7 +277,7 @@ namespace TrackDownloaderLib
 
                                                                                                 for (int m = 0; m < stscNumber; m++)
                                                                                                 {
-                                                                                                    if (k + 12 * (m + 2) >= buffer.Length) { break; }
+                                                                                                    if (k + 12 * (m + 2) > buffer.Length) { break; }
                                                                                                     byte[] firstChunkBuf = new byte[] { buffer[k + 12 * (m + 1) + 0], buffer[k + 12 * (m + 1) + 1], buffer[k + 12 * (m + 1) + 2], buffer[k + 12 * (m + 1) + 3] };
                                                                                                     Array.Reverse(firstChunkBuf);
                                                                                                     int firstChunk = BitConverter.ToInt32(firstChunkBuf, 0);
