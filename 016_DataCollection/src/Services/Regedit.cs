@@ -48,7 +48,7 @@ namespace DataCollection.Services
                 registryKey = registryKey.CreateSubKey(path, RegistryKeyPermissionCheck.ReadSubTree);
                 if (registryKey != null)
                 {
-                    res = registryKey.GetValue(name).ToString();
+                    res = Convert.ToString(registryKey.GetValue(name));
                     registryKey.Close();
                 }
             }
