@@ -93,6 +93,8 @@ namespace AlvaLin
 			singleVideoInfo.SourcePage = SourcePage;
 			singleVideoInfo.Keywords = Keywords;
 			singleVideoInfo._videoLink = _videoLink;
+			singleVideoInfo.AudioLink = AudioLink;
+			singleVideoInfo.DashManifest = DashManifest;
 		}
 	}
 }
