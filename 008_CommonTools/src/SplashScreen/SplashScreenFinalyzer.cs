@@ -24,8 +24,8 @@ namespace Common.Tools.SplashScreen
         {
             try
             {
-                var semaphore = Semaphore.OpenExisting(_semaphoreName);
-                semaphore.Release();
+                using (var semaphore = Semaphore.OpenExisting(_semaphoreName))
+                    semaphore.Release();
             }
             catch (Exception)
             {
