@@ -2,11 +2,6 @@
  * Maps an animation kind and a show or hide usage to the resource key of a storyboard, which
  * BaseCustomWindow.GetAnimation then looks up with TryFindResource.
  */
-#region
-
-
-#endregion
-
 namespace Dravoto.CustomControls
 {
     public static class AnimationTypeExtensions
@@ -15,7 +10,7 @@ namespace Dravoto.CustomControls
 
         private const string ShowAnimationOpacityOnly = "PART_ShowOpacityOnlyAnimation";
 
-        private const string ShowAnimationOpacitResize = "PART_ShowOpacityResizeAnimation";
+        private const string ShowAnimationOpacityResize = "PART_ShowOpacityResizeAnimation";
 
         private const string HideAnimationOpacityOnly = "PART_HideOpacityOnlyAnimation";
 
@@ -50,7 +45,7 @@ namespace Dravoto.CustomControls
                     switch (animationUsage)
                     {
                         case AnimationUsage.ShowWindow:
-                            return ShowAnimationOpacitResize;
+                            return ShowAnimationOpacityResize;
                         case AnimationUsage.HideWindow:
                             return HideAnimationOpacityResize;
                         default:

@@ -139,11 +139,11 @@ namespace Dravoto.CustomControls
         /// </summary>
         private static void OnShowAnimationTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            BaseCustomWindow popupMessage = (BaseCustomWindow) d;
+            BaseCustomWindow window = (BaseCustomWindow) d;
 
             var animationType = (AnimationType) e.NewValue;
 
-            popupMessage.ShowAnimation = popupMessage.GetAnimation(animationType, AnimationUsage.ShowWindow);
+            window.ShowAnimation = window.GetAnimation(animationType, AnimationUsage.ShowWindow);
         }
 
         public AnimationType HideAnimationType
@@ -162,9 +162,9 @@ namespace Dravoto.CustomControls
         /// </summary>
         private static void OnHideAnimationTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            BaseCustomWindow popupMessage = (BaseCustomWindow) d;
+            BaseCustomWindow window = (BaseCustomWindow) d;
             var animationType = (AnimationType) e.NewValue;
-            popupMessage.HideAnimation = popupMessage.GetAnimation(animationType, AnimationUsage.HideWindow);
+            window.HideAnimation = window.GetAnimation(animationType, AnimationUsage.HideWindow);
         }
 
         /// <summary>

@@ -50,13 +50,13 @@ namespace Dravoto.CustomControls
 
         public static readonly DependencyProperty EditableImageProperty
             = DependencyProperty.Register("EditableImage", typeof(BitmapSource), typeof(ComboBoxEditWithImg),
-                                          new PropertyMetadata(null, OnEditableImageePropertyChanged));
+                                          new PropertyMetadata(null, OnEditableImagePropertyChanged));
 
         /// <summary>
         /// Before the template is applied the part is null and the value is only stored;
         /// OnApplyTemplate copies it across later.
         /// </summary>
-        private static void OnEditableImageePropertyChanged(DependencyObject c, DependencyPropertyChangedEventArgs e)
+        private static void OnEditableImagePropertyChanged(DependencyObject c, DependencyPropertyChangedEventArgs e)
         {
             var comboBoxEditWithImg = c as ComboBoxEditWithImg;
 

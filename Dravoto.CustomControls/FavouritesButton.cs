@@ -84,7 +84,7 @@ namespace Dravoto.CustomControls
 
         internal Image ImageStar { get; set; }
 
-        #region Tootip Dependency properties
+        #region Tooltip Dependency properties
 
         /// <summary>
         /// Shown while IsFavourite is false; a null value leaves whatever tooltip the image already

@@ -637,7 +637,7 @@ namespace Dravoto.CustomControls
 
     private void ResizeWindow(ResizeDirection direction)
     {
-      SendMessage(_hwndSource.Handle, WmSyscommand, (IntPtr)(61440 + (int)direction), IntPtr.Zero);
+      SendMessage(_hwndSource.Handle, WmSyscommand, (IntPtr)(SystemMenu.SC_SIZE + (int)direction), IntPtr.Zero);
     }
 
     public enum ResizeDirection

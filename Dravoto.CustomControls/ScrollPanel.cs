@@ -89,7 +89,7 @@ namespace Dravoto.CustomControls
         
         public static readonly DependencyProperty ContinuosMovingIntervalProperty =
             DependencyProperty.Register("ContinuousMovingInterval", typeof(int), typeof(ScrollPanel),
-            new PropertyMetadata(DefaultContinuosMovingInterval, OnDefaultContinuosMovingIntervalChanged));
+            new PropertyMetadata(DefaultContinuosMovingInterval, OnContinuousMovingIntervalChanged));
 
         /// <summary>
         /// Visible boundary items; each is null when its item is not a FrameworkElement, such as a
@@ -110,7 +110,7 @@ namespace Dravoto.CustomControls
         /// <summary>
         /// Number of whole items that fit between the arrows, capped at Items.Count.
         /// </summary>
-        private int _totalitemsOnScreen;
+        private int _totalItemsOnScreen;
         /// <summary>
         /// LeftItemIndex captured when the window maximizes, and applied again on restore.
         /// </summary>
@@ -213,7 +213,7 @@ namespace Dravoto.CustomControls
             set { SetValue(ContinuosMovingIntervalProperty, value); }
         }
 
-        private static void OnDefaultContinuosMovingIntervalChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        private static void OnContinuousMovingIntervalChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = d as ScrollPanel;
             if (control != null)
@@ -310,7 +310,7 @@ namespace Dravoto.CustomControls
             if (ScrollArea == null) return;
 
             // Sets the scroll area to exactly the whole items that fit, e.g. 4 × 116 = 464.
-            ScrollArea.Width = _totalitemsOnScreen * ItemWidth;
+            ScrollArea.Width = _totalItemsOnScreen * ItemWidth;
         }
 
         void ScrollPanel_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -326,7 +326,7 @@ namespace Dravoto.CustomControls
                 // Recomputes only when the space now fits one more item or has shrunk to within 5
                 // units of the current count. With 5 items of width 116, that means widths of 696
                 // and above or 585 and below.
-                if (width >= (_totalitemsOnScreen + 1)*ItemWidth || width <= _totalitemsOnScreen*ItemWidth + 5)
+                if (width >= (_totalItemsOnScreen + 1)*ItemWidth || width <= _totalItemsOnScreen*ItemWidth + 5)
                 {
                     UpdateItemsPosition();
                 }
@@ -354,15 +354,15 @@ namespace Dravoto.CustomControls
             // by adding back the scrolled-off width.
             if (itemsOnScreen > Items.Count)
             {
-                _totalitemsOnScreen = Items.Count;
+                _totalItemsOnScreen = Items.Count;
                 Canvas.SetLeft(MovingHost, Canvas.GetLeft(MovingHost) + leftItemIndexLocal*ItemWidth);
                 leftItemIndexLocal = 0;
             }
             else
             {
-                _totalitemsOnScreen = itemsOnScreen;
+                _totalItemsOnScreen = itemsOnScreen;
             }
-            int rightItemIndexLocal = leftItemIndexLocal + _totalitemsOnScreen - 1;
+            int rightItemIndexLocal = leftItemIndexLocal + _totalItemsOnScreen - 1;
 
             // If the window would run past the last item, the last item is pinned to the right
             // edge. For example, 10 items with 4 visible and left index 8 give right index 11,
@@ -370,7 +370,7 @@ namespace Dravoto.CustomControls
             if (!(rightItemIndexLocal < Items.Count))
             {
                 rightItemIndexLocal = Items.Count - 1;
-                var newLeftItemIndex = rightItemIndexLocal - _totalitemsOnScreen + 1;
+                var newLeftItemIndex = rightItemIndexLocal - _totalItemsOnScreen + 1;
                 var deltaLeftItemIndex = leftItemIndexLocal - newLeftItemIndex;
 
                 Canvas.SetLeft(MovingHost, Canvas.GetLeft(MovingHost) + deltaLeftItemIndex * ItemWidth);
@@ -407,8 +407,8 @@ namespace Dravoto.CustomControls
                 _widthToScroll = -(left - (ScrollArea.ActualWidth - MovingHost.ActualWidth));
                 return;
             }
-            double absToSroll = Math.Abs(_widthToScroll);
-            if (absToSroll <= StopCriteria)
+            double absToScroll = Math.Abs(_widthToScroll);
+            if (absToScroll <= StopCriteria)
             {
                 _timer.Stop();
                 _widthToScroll = 0;
@@ -420,9 +420,9 @@ namespace Dravoto.CustomControls
                 // Close to the target, the velocity is multiplied by 0.9 until it no longer
                 // exceeds the remaining distance, with a floor of 1. For example, 25 with 15 left
                 // becomes 14.76 after five steps.
-                if (absToSroll < ItemWidth*SecondInertiaPart)
+                if (absToScroll < ItemWidth*SecondInertiaPart)
                 {
-                    while (_velocity > absToSroll)
+                    while (_velocity > absToScroll)
                     {
                         _velocity*= InertiaValue;
                     }
@@ -431,7 +431,7 @@ namespace Dravoto.CustomControls
                         _velocity = 1;
                     }
                 }
-                else if (absToSroll < ItemWidth * FirstInertiaPart)
+                else if (absToScroll < ItemWidth * FirstInertiaPart)
                 {
                     // In the wider zone the velocity drops by a factor of 0.81 each tick, e.g.
                     // from 25 to 20.25, with a floor of 1.

@@ -104,7 +104,7 @@ namespace Dravoto.CustomControls
       name: nameof(ContinuousMovingInterval),
       propertyType: typeof(int),
       ownerType: typeof(ScrollPanelWithFavourites),
-      typeMetadata: new PropertyMetadata(DefaultContinuosMovingInterval, OnDefaultContinuosMovingIntervalChanged));
+      typeMetadata: new PropertyMetadata(DefaultContinuosMovingInterval, OnContinuousMovingIntervalChanged));
 
     public static readonly DependencyProperty HideInvisibleItemsProperty = DependencyProperty.Register(
       name: nameof(HideInvisibleItems),
@@ -249,7 +249,7 @@ namespace Dravoto.CustomControls
       set { SetValue(ContinuosMovingIntervalProperty, value); }
     }
 
-    private static void OnDefaultContinuosMovingIntervalChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+    private static void OnContinuousMovingIntervalChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
       var itemsScrollControl = d as ScrollPanelWithFavourites;
       if (itemsScrollControl != null)
@@ -366,7 +366,7 @@ namespace Dravoto.CustomControls
     private void RefreshScrollbarView(object sender, SizeChangedEventArgs sizeChangedEventArgs)
     {
       var totalWidth = ScrollArea.ActualWidth + LeftPanel.ActualWidth + RightPanel.ActualWidth;
-      if (totalWidth >= (_totalitemsOnScreen + 1)*ItemWidth || totalWidth <= _totalitemsOnScreen*ItemWidth + 5)
+      if (totalWidth >= (_totalItemsOnScreen + 1)*ItemWidth || totalWidth <= _totalItemsOnScreen*ItemWidth + 5)
       {
         UpdateItemsPosition();
       }
@@ -404,7 +404,7 @@ namespace Dravoto.CustomControls
     {
       if (ScrollArea == null)
         return;
-      ScrollArea.Width = _totalitemsOnScreen * ItemWidth;
+      ScrollArea.Width = _totalItemsOnScreen * ItemWidth;
     }
 
     private void ScrollPanel_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -437,19 +437,19 @@ namespace Dravoto.CustomControls
 
       if (totalVisibleItemsInContainer > ItemsCount)
       {
-        _totalitemsOnScreen = ItemsCount;
+        _totalItemsOnScreen = ItemsCount;
         Canvas.SetLeft(this.MovingHost, Canvas.GetLeft(this.MovingHost) + ((int) leftIndex*ItemWidth));
         leftIndex = 0;
       }
       else
       {
-        _totalitemsOnScreen = totalVisibleItemsInContainer;
+        _totalItemsOnScreen = totalVisibleItemsInContainer;
       }
-      var rightIndex = leftIndex + _totalitemsOnScreen - 1;
+      var rightIndex = leftIndex + _totalItemsOnScreen - 1;
       if (rightIndex >= ItemsCount)
       {
         rightIndex = ItemsCount - 1;
-        var tempIndex = rightIndex - _totalitemsOnScreen + 1; 
+        var tempIndex = rightIndex - _totalItemsOnScreen + 1; 
         var xCoordinateCorrector = leftIndex - tempIndex;
         Canvas.SetLeft(this.MovingHost, Canvas.GetLeft(this.MovingHost) + xCoordinateCorrector * ItemWidth);
         leftIndex = tempIndex;
@@ -655,7 +655,7 @@ namespace Dravoto.CustomControls
       }
     }
 
-    private int _totalitemsOnScreen;
+    private int _totalItemsOnScreen;
     private int _firstItemIndexBeforeMaximize;
 
     private void LeftScrollButton_Click(object sender, RoutedEventArgs e)

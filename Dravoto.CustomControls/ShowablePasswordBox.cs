@@ -187,13 +187,13 @@ namespace Dravoto.CustomControls
 
     private void TextBoxTextChanged(object sender, TextChangedEventArgs e)
     {
-      var scrollPanel = (TextBox) sender;
-      if (scrollPanel == null)
+      var textBox = (TextBox) sender;
+      if (textBox == null)
         return;
       if (PasswordChangedManually)
         return;
       PasswordChangedByInput = true;
-      Password = scrollPanel.Text;
+      Password = textBox.Text;
     }
 
     private void PasswordBoxPasswordChanged(object sender, RoutedEventArgs e)

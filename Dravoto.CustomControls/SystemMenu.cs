@@ -15,7 +15,7 @@ namespace Dravoto.CustomControls
         private const uint TPM_LEFTBUTTON = 0x0;
         private const uint TPM_RETURNCMD = 0x100;
         private const uint WM_SYSCOMMAND = 0x0112;
-        private const uint SC_SIZE = 0xF000;
+        internal const uint SC_SIZE = 0xF000;
         private const uint SC_MOVE = 0xF010;
         private const uint SC_MINIMIZE = 0xF020;
         private const uint SC_MAXIMIZE = 0xF030;
