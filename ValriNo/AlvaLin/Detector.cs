@@ -14,7 +14,7 @@ namespace AlvaLin
         {
             m_needProcess = info.VideoLink.Count;
             m_videoInfo = info;
-            DetectorHelper.AssingProtocol(m_videoInfo);
+            DetectorHelper.AssignProtocol(m_videoInfo);
             if (GlobalSettings.HttpGen.Instance().UseProxy && level == DetectMode.Medium)
             {
                 level = DetectMode.Fast;
@@ -54,41 +54,41 @@ namespace AlvaLin
             }
         }
         
-        private void ProcessDetectResult(DetectorHelper.DetectResult r) 
+        private void ProcessDetectResult(DetectorHelper.DetectResult detectResult) 
         {
             lock (m_lock)
             {
 
-                if (r.isAlive)
+                if (detectResult.isAlive)
                 {
                     if (m_videoInfo.m_duration == 0)
                     {
-                        m_videoInfo.m_duration = r.duration;
+                        m_videoInfo.m_duration = detectResult.duration;
                     }
-                    if (r.QualityInfo.m_video.FrameRate == 0)
+                    if (detectResult.QualityInfo.m_video.FrameRate == 0)
                     {
-                        r.QualityInfo.m_video.FrameRate = 25;
+                        detectResult.QualityInfo.m_video.FrameRate = 25;
                     }
-                    if (r.QualityInfo.m_audio.SampleRate == 0)
+                    if (detectResult.QualityInfo.m_audio.SampleRate == 0)
                     {
-                        r.QualityInfo.m_audio.SampleRate = 44100;
+                        detectResult.QualityInfo.m_audio.SampleRate = 44100;
                     }
-                    if (r.QualityInfo.m_audio.Channels == 0)
+                    if (detectResult.QualityInfo.m_audio.Channels == 0)
                     {
-                        r.QualityInfo.m_audio.Channels = 2;
+                        detectResult.QualityInfo.m_audio.Channels = 2;
                     }
-                    if (m_videoInfo.PreviewBitmap == null && r.preview != null)
+                    if (m_videoInfo.PreviewBitmap == null && detectResult.preview != null)
                     {
-                        m_videoInfo.PreviewBitmap = r.preview;
+                        m_videoInfo.PreviewBitmap = detectResult.preview;
                     }
                     else if (!string.IsNullOrEmpty(m_videoInfo.m_thumbnail) )
                     {
-                        m_videoInfo.PreviewBitmap = ProcessPreview(m_videoInfo.m_thumbnail, r.QualityInfo);
+                        m_videoInfo.PreviewBitmap = ProcessPreview(m_videoInfo.m_thumbnail, detectResult.QualityInfo);
                     }
                 }
                 else 
                 {
-                    m_videoInfo.VideoLink.Remove(r.QualityInfo);      
+                    m_videoInfo.VideoLink.Remove(detectResult.QualityInfo);      
                 }
                 --m_needProcess;
             }

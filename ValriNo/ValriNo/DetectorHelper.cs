@@ -16,21 +16,21 @@ namespace ValriNo
 {
     public static class DetectorHelper
     {
-        public static void AssingProtocol(SingleVideoInfo vInfo)
+        public static void AssignProtocol(SingleVideoInfo vInfo)
         {
             foreach (QualityInfo q in vInfo.VideoLink)
             {
-                AssingProtocol(ref q.m_protocol, q.m_url);
+                AssignProtocol(ref q.m_protocol, q.m_url);
             }
         }
 
-        public static void AssingProtocol(ref Protocol protocol, string p)
+        public static void AssignProtocol(ref Protocol protocol, string url)
         {
-            if (Regex.Match(p, @"^https?://").Success)
+            if (Regex.Match(url, @"^https?://").Success)
             {
                 protocol = Protocol.HTTP;
             }
-            else if (Regex.Match(p, @"^rtmp.?://").Success)
+            else if (Regex.Match(url, @"^rtmp.?://").Success)
             {
                 protocol = Protocol.RTMP;
             }
@@ -61,7 +61,7 @@ namespace ValriNo
             {
                 for (int i = 1; i <= 10; ++i)
                 {
-                    if (SizeDetectRequestSucceded(info, detectResult, i))
+                    if (SizeDetectRequestSucceeded(info, detectResult, i))
                     {
                         break;
                     }
@@ -73,7 +73,7 @@ namespace ValriNo
             }
             return detectResult;
         }
-        private static bool SizeDetectRequestSucceded(QualityInfo info, DetectResult detectResult, int trial)
+        private static bool SizeDetectRequestSucceeded(QualityInfo info, DetectResult detectResult, int trial)
         {
             HttpWebRequest req = GlobalSettings.HttpGen.Instance().CreateRequest(info.m_url, SerializeableCookie.Convert(info.m_cookie));
             req.Timeout = trial * 1000;
@@ -96,12 +96,12 @@ namespace ValriNo
             }
             return false;
         }
-        private static void ProcessRTMPDetect(QualityInfo l, DetectResult r)
+        private static void ProcessRTMPDetect(QualityInfo qualityInfo, DetectResult detectResult)
         {
             lock (m_lock)
             {
                 // Detect videoframerate, audiodatarate, videodatarate & duration params; Also it is a protocol implementaion
-                MyDownloader.Extension.Protocols.RtmpProtocolStream stream = new MyDownloader.Extension.Protocols.RtmpProtocolStream(l);
+                MyDownloader.Extension.Protocols.RtmpProtocolStream stream = new MyDownloader.Extension.Protocols.RtmpProtocolStream(qualityInfo);
                 try
                 {
                     byte[] buff = new byte[1024];
@@ -116,36 +116,36 @@ namespace ValriNo
                 }
                 catch
                 {
-                    r.isAlive = false; 
+                    detectResult.isAlive = false; 
                 }
                 finally
                 {
                     stream.Close();
                 }
-                if (!r.isAlive)
+                if (!detectResult.isAlive)
                 {
                     return;
                 }
                 string output = stream.rtmpDumpOutput;
 
                 // Width&Height
-                l.m_video.Height = ExtractInt(output, @"height.+?(\d+)");
-                l.m_video.Width = ExtractInt(output, @"width.+?(\d+)");
+                qualityInfo.m_video.Height = ExtractInt(output, @"height.+?(\d+)");
+                qualityInfo.m_video.Width = ExtractInt(output, @"width.+?(\d+)");
 
 
                 // Video Codec
                 int videoCodec = ExtractInt(output, @"videocodecid.+?(\d+)");
                 if (videoCodec == 2)
                 {
-                    l.m_video.CodecID = AlvaLin.CodecID.H263;
+                    qualityInfo.m_video.CodecID = AlvaLin.CodecID.H263;
                 }
                 else if (videoCodec == 4)
                 {
-                    l.m_video.CodecID = AlvaLin.CodecID.VP6F;
+                    qualityInfo.m_video.CodecID = AlvaLin.CodecID.VP6F;
                 }
                 else if (videoCodec == 7)
                 {
-                    l.m_video.CodecID = AlvaLin.CodecID.H264;
+                    qualityInfo.m_video.CodecID = AlvaLin.CodecID.H264;
                 }
 
 
@@ -154,11 +154,11 @@ namespace ValriNo
                 int audioCodec = ExtractInt(output, @"audiocodecid.+?(\d+)");
                 if (audioCodec == 2)
                 {
-                    l.m_audio.CodecID = AlvaLin.CodecID.MP3;
+                    qualityInfo.m_audio.CodecID = AlvaLin.CodecID.MP3;
                 }
                 else if (audioCodec == 10)
                 {
-                    l.m_audio.CodecID = AlvaLin.CodecID.AAC;
+                    qualityInfo.m_audio.CodecID = AlvaLin.CodecID.AAC;
                 }
 
 
@@ -169,19 +169,19 @@ namespace ValriNo
                 double totalBandWidthInKByte = (totalBandwidthInKbit + audioBandwidthInKbit) / 8;
                 if (totalBandWidthInKByte > 0)
                 {
-                    l.m_size = (long)(totalBandWidthInKByte * duration * 1024);
+                    qualityInfo.m_size = (long)(totalBandWidthInKByte * duration * 1024);
                 }          
 
-                l.m_video.FrameRate = ExtractDouble(output, @"videoframerate.+?(\d+?\.\d+)");
+                qualityInfo.m_video.FrameRate = ExtractDouble(output, @"videoframerate.+?(\d+?\.\d+)");
 
                 // Channels
-                l.m_audio.Channels = ExtractInt(output, @"audiochannels.+?(\d+)");
-                if (l.m_audio.Channels == 0)
+                qualityInfo.m_audio.Channels = ExtractInt(output, @"audiochannels.+?(\d+)");
+                if (qualityInfo.m_audio.Channels == 0)
                 {
                     Match match = Regex.Match(output, @"stereo\s+TRUE");
-                    l.m_audio.Channels = match.Success ? 2 : 0;
+                    qualityInfo.m_audio.Channels = match.Success ? 2 : 0;
                 }
-                l.m_audio.SampleRate = ExtractInt(output, @"audiosamplerate.+?(\d+)");
+                qualityInfo.m_audio.SampleRate = ExtractInt(output, @"audiosamplerate.+?(\d+)");
             }
         }
 
@@ -212,20 +212,20 @@ namespace ValriNo
         }
                 
 
-        internal static DetectResult ProcessFFMpegDetect(QualityInfo l, MediaSourceFile mSource)
+        internal static DetectResult ProcessFFMpegDetect(QualityInfo qualityInfo, MediaSourceFile mSource)
         {
             lock (m_lock)
             {
                 DetectResult detectResult = new DetectResult()
                 {
-                    QualityInfo = l,
+                    QualityInfo = qualityInfo,
                     isAlive = true
                 };
                 string tmpFile = null;
                 try
                 {
                     tmpFile = Path.GetTempFileName();
-                    using (Stream responseStream = GetResponceStream(detectResult))
+                    using (Stream responseStream = GetResponseStream(detectResult))
                     {
                         using (FileStream fs = new FileStream(tmpFile, FileMode.Open, FileAccess.Write))
                         {
@@ -285,7 +285,7 @@ namespace ValriNo
             return totalByteReaded == prevStepTotalByteReaded;
         }
 
-        private static void ProcessPreview(FMMediaSourceLib.MediaSourceFile mSource, DetectResult r)
+        private static void ProcessPreview(FMMediaSourceLib.MediaSourceFile mSource, DetectResult detectResult)
         {
             ThumbnailSearch ts = new ThumbnailSearch();
             ts.SetSource(mSource);
@@ -318,7 +318,7 @@ namespace ValriNo
                 // The frame only wraps the buffer, so the preview is a copy that owns its pixels.
                 using (var frame = new System.Drawing.Bitmap(data.Width, data.Height, stride, pixelFormat, p))
                 {
-                    r.preview = new System.Drawing.Bitmap(frame);
+                    detectResult.preview = new System.Drawing.Bitmap(frame);
                 }
             }
             finally
@@ -327,34 +327,34 @@ namespace ValriNo
             }
         }
 
-        private static void ProcessOpen(FMMediaSourceLib.MediaSourceFile mSource, DetectResult r)
+        private static void ProcessOpen(FMMediaSourceLib.MediaSourceFile mSource, DetectResult detectResult)
         {
-            int nTr = mSource.GetTrackCount(240);
+            int nTr = mSource.GetTrackCount((int)FM_TrackType.FM_TRACK_ALL);
             for (int i = 0; i < nTr; i++)
             {
                 int trackType;
                 int trackIndex;
                 mSource.GetTrackIndex(i, out trackType, out trackIndex);
-                if (trackType == 16)
+                if (trackType == (int)FM_TrackType.FM_TRACK_VIDEO)
                 {
-                    r.QualityInfo.m_video = new FormatCodecVideoAdapter((FormatCodecVideo)mSource.GetTrackCodecFormat(trackType, trackIndex));
+                    detectResult.QualityInfo.m_video = new FormatCodecVideoAdapter((FormatCodecVideo)mSource.GetTrackCodecFormat(trackType, trackIndex));
                 }
-                else if (trackType == 32)
+                else if (trackType == (int)FM_TrackType.FM_TRACK_AUDIO)
                 {
-                    r.QualityInfo.m_audio = new FormatCodecAudioAdapter((FormatCodecAudio)mSource.GetTrackCodecFormat(trackType, trackIndex));
+                    detectResult.QualityInfo.m_audio = new FormatCodecAudioAdapter((FormatCodecAudio)mSource.GetTrackCodecFormat(trackType, trackIndex));
                 }
             }
-            r.duration = mSource.Duration / 1000000;
+            detectResult.duration = mSource.Duration / 1000000;
         }
 
-        private static Stream GetResponceStream(DetectResult r)
+        private static Stream GetResponseStream(DetectResult detectResult)
         {
-            HttpWebRequest req = GlobalSettings.HttpGen.Instance().CreateRequest(r.QualityInfo.m_url, SerializeableCookie.Convert(r.QualityInfo.m_cookie));
-            Misc.SetHeadersToWebRequest(req, r.QualityInfo.GetHeaders());
+            HttpWebRequest req = GlobalSettings.HttpGen.Instance().CreateRequest(detectResult.QualityInfo.m_url, SerializeableCookie.Convert(detectResult.QualityInfo.m_cookie));
+            Misc.SetHeadersToWebRequest(req, detectResult.QualityInfo.GetHeaders());
             HttpWebResponse rsp = GlobalSettings.HttpGen.Instance().GetResponse(req);
             if (rsp.ContentLength > 0)
             {
-                r.QualityInfo.m_size = rsp.ContentLength;
+                detectResult.QualityInfo.m_size = rsp.ContentLength;
             }
             return rsp.GetResponseStream();
         }
