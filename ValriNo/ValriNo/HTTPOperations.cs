@@ -135,7 +135,6 @@ namespace ValriNo
                  resp.StatusCode == HttpStatusCode.MultipleChoices ||
                  resp.StatusCode == HttpStatusCode.MovedPermanently ||
                  resp.StatusCode == HttpStatusCode.Ambiguous ||
-                 resp.StatusCode == HttpStatusCode.Found ||
                  resp.StatusCode == HttpStatusCode.SeeOther ||
                  resp.StatusCode == HttpStatusCode.Redirect ||
                  resp.StatusCode == HttpStatusCode.UseProxy ||

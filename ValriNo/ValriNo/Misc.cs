@@ -80,8 +80,6 @@ namespace ValriNo
             }
         }
 
-        #region 1st
-
         /// <summary>
         /// get certain html tag located between 2 expressions,
         /// with position of the final expression
@@ -685,7 +683,6 @@ namespace ValriNo
 
             return (length > 0);
         }
-        #endregion
 
         public static long TotalSeconds(string durString)
         {
@@ -768,12 +765,12 @@ namespace ValriNo
             {
                 // Without 'min', only a two-word 'N sec' form is accepted; dur becomes N as text
                 // without a numeric check, and anything else returns false.
-                string[] dur1 = dur.Split(' ');
-                if (dur1.Length == 2)
+                string[] words = dur.Split(' ');
+                if (words.Length == 2)
                 {
-                    if (dur1[1].Equals("sec"))
+                    if (words[1].Equals("sec"))
                     {
-                        dur = dur1[0];
+                        dur = words[0];
                         return true;
                     }
                 }
@@ -787,10 +784,10 @@ namespace ValriNo
             return true;
         }
 
-        public static double TotalBytes(string p)
+        public static double TotalBytes(string sizeText)
         {
             double bytes = 0;
-            Match match = Regex.Match(p, @"(\d+,{0,1}\d*)");
+            Match match = Regex.Match(sizeText, @"(\d+,{0,1}\d*)");
             if (match.Success)
             {
                 // The comma is a decimal separator, turned into a dot and parsed with the
@@ -799,11 +796,11 @@ namespace ValriNo
             }
             // Units are checked case-sensitively with Mb first: 12.5 Mb gives 12.5 * 1024 * 1024 =
             // 13107200, Kb multiplies by 1024, and any other text leaves the number as bytes.
-            if (p.Contains("Mb"))
+            if (sizeText.Contains("Mb"))
             {
                 bytes = bytes * 1024 * 1024;
             }
-            else if (p.Contains("Kb"))
+            else if (sizeText.Contains("Kb"))
             {
                 bytes = bytes * 1024;
             }
