@@ -438,7 +438,7 @@ namespace Dravoto.CustomControls
       if (totalVisibleItemsInContainer > ItemsCount)
       {
         _totalItemsOnScreen = ItemsCount;
-        Canvas.SetLeft(this.MovingHost, Canvas.GetLeft(this.MovingHost) + ((int) leftIndex*ItemWidth));
+        Canvas.SetLeft(this.MovingHost, Canvas.GetLeft(this.MovingHost) + leftIndex*ItemWidth);
         leftIndex = 0;
       }
       else
