@@ -44,7 +44,7 @@ namespace Monetization.Payments
             var cultureInfo = (CultureInfo) CultureInfo.InvariantCulture.Clone();
             cultureInfo.NumberFormat.NumberDecimalSeparator = ".";
             var priceString = positiveDecimal.ToString("0.##", cultureInfo);
-            var discountAmount = positiveDiscountDecimal == decimal.Zero ? "" : positiveDiscountDecimal.ToString("0.##", cultureInfo);;
+            var discountAmount = positiveDiscountDecimal == decimal.Zero ? "" : positiveDiscountDecimal.ToString("0.##", cultureInfo);
             
             var referrerJson = JsonConvert.SerializeObject(new AnalyticModel<string>(AnalyticSessionGuid.ToString()));
             var referrerByteArray = Encoding.UTF8.GetBytes(referrerJson);

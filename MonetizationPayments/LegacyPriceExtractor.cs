@@ -50,8 +50,8 @@ namespace Monetization.Payments
 
             foreach (var prop in rObj.Properties())
             {
-                var contryCodes = prop.Name.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                if (contryCodes.Contains(_country, StringComparer.InvariantCultureIgnoreCase))
+                var countryCodes = prop.Name.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                if (countryCodes.Contains(_country, StringComparer.InvariantCultureIgnoreCase))
                 {
                     var value = prop.Value[_packName]?[priceKey];
                     return value != null ? value.Value<T>() : defaultValue;

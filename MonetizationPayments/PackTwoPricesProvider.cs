@@ -12,7 +12,7 @@ namespace Monetization.Payments
         private readonly decimal _defaultOneYearPrice;
         private readonly decimal _defaultUnlimitedPrice;
         private readonly decimal _defaultDiscountPrice;
-        private readonly decimal _defaultDiscount;
+        private readonly int _defaultDiscount;
         private readonly IPriceExtractor _priceExtractor;
 
         public PackTwoPricesProvider(
@@ -46,7 +46,7 @@ namespace Monetization.Payments
 
         public int GetDiscount()
         {
-            return _priceExtractor.GetValue(Discount, (int)_defaultDiscount);
+            return _priceExtractor.GetValue(Discount, _defaultDiscount);
         }
     }
 }

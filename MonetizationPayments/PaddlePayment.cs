@@ -26,8 +26,8 @@ namespace Monetization.Payments
         private readonly IAdvancedSubscription _advancedSubscription;
         private string _referrer;
 
-        public static Uri ProductionUri { get; set; } = new Uri($"https://paddlepayments.example");
-        public static Uri StagingUri { get; set; } = new Uri($"https://staging-paddlepayments.example");
+        public static Uri ProductionUri { get; set; } = new Uri("https://paddlepayments.example");
+        public static Uri StagingUri { get; set; } = new Uri("https://staging-paddlepayments.example");
 
         public PaddlePayment(IWebPaymentAnalyticsSender webPaymentAnalyticsSender, IEnvironmentProvider environmentProvider, string productId, string userCountry, IUriProvider uriProvider, IAnalytics analytics, HttpClient httpClient, IAdvancedSubscription advancedSubscription) :
             base(webPaymentAnalyticsSender)
