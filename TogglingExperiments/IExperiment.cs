@@ -5,4 +5,9 @@ namespace Toggling.Experiments
         bool IsFirstLaunched { get; }
         bool IsFinished { get; }
     }
+
+    public interface IExperiment<out TVariant> : IExperiment
+    {
+        TVariant Variant { get; }
+    }
 }

@@ -1,7 +1,0 @@
-namespace Toggling.Experiments
-{
-    public interface IExperiment<out TVariant> : IExperiment
-    {
-        TVariant Variant { get; }
-    }
-}
