@@ -47,7 +47,7 @@ namespace TrackDownloaderLib
 
         public List<int> GetSampleSizeArray() { return this.sampleSize; }
 
-        // Result arrray has same order as ChunkOffset array
+        // Result array has same order as ChunkOffset array
         public List<int> GetSampleCountInOneChunkArray()
         {
             if (chunkOffset == null || chunkOffset.Count <= 0 ||

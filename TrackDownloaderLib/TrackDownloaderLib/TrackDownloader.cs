@@ -19,7 +19,7 @@ namespace TrackDownloaderLib
         private List<int> chunkSizeArr = null;
         private List<int> chunkOffsetArr = null;
         private List<int> sampleSizesArr = null;
-        private List<int> samlesToChunkArr = null;
+        private List<int> samplesToChunkArr = null;
 
         private List<int> newStartPos = null;
         private List<int> newFinalPos = null;
@@ -97,8 +97,8 @@ namespace TrackDownloaderLib
                 chunkOffsetArr = parser.GetChunkOffsetArray();
                 if (chunkOffsetArr == null || chunkOffsetArr.Count <= 0) { return 1; }
 
-                samlesToChunkArr = parser.GetSampleCountInOneChunkArray();
-                if (samlesToChunkArr == null || samlesToChunkArr.Count <= 0) { return 1; }
+                samplesToChunkArr = parser.GetSampleCountInOneChunkArray();
+                if (samplesToChunkArr == null || samplesToChunkArr.Count <= 0) { return 1; }
 
                 chunkSizeArr = parser.CalcChunkSizeArray();
                 if (chunkSizeArr == null || chunkSizeArr.Count <= 0) { return 1; }
