@@ -5,6 +5,6 @@ namespace Common.Tools
     public interface IExecutor
     {
         void Execute(Action action);
-        void Execute(Action<object> a, object parameter);
+        void Execute(Action<object> action, object parameter);
     }
 }

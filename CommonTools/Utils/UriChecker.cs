@@ -32,8 +32,7 @@ namespace Common.Tools.Utils
             try
             {
                 _uri = new Uri(uri);
-                var query = new Uri(uri).Query;
-                _params = HttpUtility.ParseQueryString(query);
+                _params = HttpUtility.ParseQueryString(_uri.Query);
                 _isSuccess = true;
             }            
             catch (UriFormatException ex)
@@ -118,8 +117,8 @@ namespace Common.Tools.Utils
             }
 
             _isSuccess = false;
-            var allHsotsasString = string.Join(",", hostsToCompare);            
-            _errors.Add($"Host should be one of [{allHsotsasString}] but {_uri.Host} found");
+            var allHostsAsString = string.Join(",", hostsToCompare);            
+            _errors.Add($"Host should be one of [{allHostsAsString}] but {_uri.Host} found");
 
             return this;
         }
