@@ -102,7 +102,7 @@ namespace EvdaLor
             {
                 _errorMessage = "Exeption in DoOpen: " + ex.Message + " " + ex.StackTrace;
                 Logger.Warn(_errorMessage);
-                _error = 65u;
+                _error = ParserError.UNSUPPORTED_SITE;
             }
             catch (SocketException ex)
             {
@@ -114,26 +114,26 @@ namespace EvdaLor
             {
                 _errorMessage = "Exeption in DoOpen: " + ex.Message + " " + ex.StackTrace;
                 Logger.Warn(_errorMessage);
-                _error = 134u;
+                _error = ConnectionError.NetworkDown;
             }
             catch (ProxyErrorException ex)
             {
                 _errorMessage = "Exeption in DoOpen: " + ex.Message + " " + ex.StackTrace;
                 Logger.Warn(_errorMessage);
-                _error = 142u;
+                _error = ConnectionError.ProxyError;
             }
             catch (Exception e)
             {
                 _errorMessage = "Exeption in DoOpen: " + e.Message + " " + e.StackTrace;
                 Logger.Warn(_errorMessage);
-                _error = 67u;
+                _error = ParserError.INPUT_URL_ERROR;
             }
 
             if (_error == ErrorCode.ERROR_SUCCESS)
             {
                 var info = ProcessSite(siteParser);
 
-                if (_error == 74u)
+                if (_error == ParserError.VIDEO_FROM_OTHER_SITE)
                 {
                     var redirectedInfo = CreateInfo(_factory.CreateWith(info.m_redirectUrl, siteParser.NeedToProcessSniffer()));
                     if (redirectedInfo != null)
@@ -172,7 +172,7 @@ namespace EvdaLor
             {
                 _errorMessage = "Exeption in ProcessSite: " + e.Message + " " + e.StackTrace;
                 Logger.Warn(_errorMessage);
-                _error = (uint) (e.Error ?? 66u);
+                _error = (uint) (e.Error ?? ParserError.PARSING_ERROR);
             }
             catch (System.Net.WebException e)
             {
@@ -190,7 +190,7 @@ namespace EvdaLor
             {
                 _errorMessage = "Exeption in ProcessSite: " + e.Message + e.StackTrace;
                 Logger.Warn(_errorMessage);
-                _error = 76u;
+                _error = ParserError.UNKNOWN_ERROR;
             }
             return null;
         }

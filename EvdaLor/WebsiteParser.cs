@@ -77,14 +77,14 @@ namespace EvdaLor
                 {
                     _errorMessage = "CheckLogin failed";
                     Logger.Warn(_errorMessage);
-                    _error = 69u;
+                    _error = ParserError.LOGIN_FAILED;
                 }
             }
             else if (site.MandatoryLogin) 
             {
                 _errorMessage = "CheckLogin auth needed";
                 Logger.Warn(_errorMessage);
-                _error = 70u;
+                _error = ParserError.AUTH_NEEDED;
             }
         }
 
