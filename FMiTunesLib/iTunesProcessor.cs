@@ -1,6 +1,6 @@
 namespace FMiTunesLib
 {
-    // Require iTunes progtam
+    // Require iTunes program
     // If it can not be detected, iTunesLib.dll & interop.iTunesLib.dll & it does not work.
     using System;
     using System.Collections.Generic;
