@@ -59,7 +59,7 @@ namespace DownloaderCommon {
         private string GenerateCookiesArguments(CookieCollection cookieCollection) {
             return
                 cookieCollection.Cast<Cookie>()
-                    .Aggregate("--cookie \"", (s, cookie) => s += string.Format("{0}={1};", EscapeArgument(cookie.Name), EscapeArgument(cookie.Value))) +
+                    .Aggregate("--cookie \"", (s, cookie) => s + string.Format("{0}={1};", EscapeArgument(cookie.Name), EscapeArgument(cookie.Value))) +
                 "\"";
         }
 

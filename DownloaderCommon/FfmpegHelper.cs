@@ -52,7 +52,7 @@ namespace DownloaderCommon {
             
             ThrowIfInvalidParameters();
 
-            var ofmpeg = new Process {
+            var ffmpegProcess = new Process {
                 StartInfo = new ProcessStartInfo {
                     FileName = _ffmpegExePath,
                     Arguments = string.Format(format, arguments),
@@ -63,19 +63,19 @@ namespace DownloaderCommon {
                 }
             };
 
-            ofmpeg.ErrorDataReceived += FfmpegProcessOnErrorDataReceived;
-            ofmpeg.OutputDataReceived += FfmpegProcessOnOutputDataReceived;
-            ofmpeg.Start();
-            ofmpeg.BeginOutputReadLine();
-            ofmpeg.BeginErrorReadLine();
+            ffmpegProcess.ErrorDataReceived += FfmpegProcessOnErrorDataReceived;
+            ffmpegProcess.OutputDataReceived += FfmpegProcessOnOutputDataReceived;
+            ffmpegProcess.Start();
+            ffmpegProcess.BeginOutputReadLine();
+            ffmpegProcess.BeginErrorReadLine();
             
-            ofmpeg.WaitForExit();
+            ffmpegProcess.WaitForExit();
 
-            if (ofmpeg.ExitCode != 0) {
+            if (ffmpegProcess.ExitCode != 0) {
                 var outputLog = _standardOutput.ToString();
                 var errorLog = _standardError.ToString();
-                ErrorReporter.ErrorReporter.Report(outputLog + "\r\n" + errorLog, "FFMPEGERROR.cpp", ofmpeg.ExitCode.ToString());
-                throw new InvalidProgramException("Ffmpeg exe return code : " + ofmpeg.ExitCode);
+                ErrorReporter.ErrorReporter.Report(outputLog + "\r\n" + errorLog, "FFMPEGERROR.cpp", ffmpegProcess.ExitCode.ToString());
+                throw new InvalidProgramException("Ffmpeg exe return code : " + ffmpegProcess.ExitCode);
             }
         }
 

@@ -52,9 +52,9 @@ namespace DownloaderCommon {
                 videoDownloadAction.ResourceAccessibilityChecked += OnResourceAccessibilityChecked;
                 
                 var audioDownloadAction = new DownloadAction(new SingleVideoInfo {DashManifest = _videoInfo.DashManifest}, audioQualityInfo, audioPath, _errorHandler, _segmentCount, _fileOperations, false, null, null, null, null,_analytics);
-                var videoAudioMixResult = new VideoAudioMixAction(videoPath, audioPath, _path, new FfmpegHelper(), youTubeQualityInfo.m_formatType);
+                var videoAudioMixAction = new VideoAudioMixAction(videoPath, audioPath, _path, new FfmpegHelper(), youTubeQualityInfo.m_formatType);
                 
-                DownloadAction = new ConvertAfterDownloadAction(videoAudioMixResult, new DownloadActionCompositor {
+                DownloadAction = new ConvertAfterDownloadAction(videoAudioMixAction, new DownloadActionCompositor {
                     videoDownloadAction,
                     audioDownloadAction
                 });

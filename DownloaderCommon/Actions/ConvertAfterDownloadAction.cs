@@ -47,13 +47,13 @@ namespace DownloaderCommon.Actions
 
         private void UpdateState()
         {
-            var _actionsList = new List<IStatefulProcess> { _convertAction, _downloadAction };
+            var actions = new List<IStatefulProcess> { _convertAction, _downloadAction };
 
-            Error = _actionsList
+            Error = actions
                 .Where(action => action.State.IsError())
                 .Select(action => action.Error)
                 .FirstOrDefault();
-            State = _actionsList.Select(action => action.State).GetForegroundStateWhenErrorImportant();
+            State = actions.Select(action => action.State).GetForegroundStateWhenErrorImportant();
         }
 
         private void ActionOnCompleted(object sender, CompletedEventArgs completedEventArgs)

@@ -88,7 +88,6 @@ namespace DownloaderCommon.Actions
                 _isPersistent = isPersistent;
                 _downloader = downloader;
                 InitializeTimer();
-                _errorHandler = errorHandler;
                 _downloaded = 0;
                 State = State.Created;
                 PersistentDownloaders = persistentDownloaders;

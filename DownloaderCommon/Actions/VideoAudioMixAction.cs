@@ -95,14 +95,14 @@ namespace DownloaderCommon.Actions
                 return;
             State = State.Working;
             var task = new Task<IError>(StartVideoAudioJoin);
-            task.ContinueWith(task1 =>
+            task.ContinueWith(finishedTask =>
             {
                 // A stop while ffmpeg ran stands; the result does not override it.
                 if (State == State.Stopped)
                     return;
-                if (task1.Result != null)
+                if (finishedTask.Result != null)
                 {
-                    Error = task1.Result;
+                    Error = finishedTask.Result;
                     State = State.Error;
                 } else
                 {

@@ -1,3 +1,4 @@
+using AlvaLin;
 using DownloaderCommon.Errors;
 
 namespace DownloaderCommon.ErrorHandlers
@@ -7,11 +8,11 @@ namespace DownloaderCommon.ErrorHandlers
         public IError ParseError(uint error)
         {
             var resultError = DownloadError.Undefined;
-            if ((error & 128) != 0)
+            if ((error & ConnectionError.Namespace) != 0)
             {
                 resultError = ParseConnectionError(error);
             }
-            else if ((error & 16) != 0)
+            else if ((error & DownloaderError.Namespace) != 0)
             {
                 resultError = ParseDownloaderError(error);
             }

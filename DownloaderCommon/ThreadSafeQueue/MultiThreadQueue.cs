@@ -16,7 +16,7 @@ namespace DownloaderCommon.ThreadSafeQueue
 
         public void Queue(IQueueAction action)
         {
-            if (SetNextAndCheckAvailibility(action))
+            if (SetNextAndCheckAvailability(action))
                 Run();
         }
 
@@ -29,7 +29,7 @@ namespace DownloaderCommon.ThreadSafeQueue
             }
         }
 
-        private bool SetNextAndCheckAvailibility(IQueueAction action)
+        private bool SetNextAndCheckAvailability(IQueueAction action)
         {
             lock (_locker)
             {
