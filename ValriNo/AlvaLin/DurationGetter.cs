@@ -26,7 +26,7 @@ namespace AlvaLin
         {
             long userVideosDuration = info.m_videoInfo.m_videoInfo.Sum(videoInfo => videoInfo.m_duration);
             long userFavoriteDuration = info.m_favoritesInfo.m_videoInfo.Sum(videoInfo => videoInfo.m_duration);
-            long playListsDuration = info.m_listInfo.m_listInfo.Sum(videoInfo => videoInfo.m_videoInfo.Sum(videoInfo1 => videoInfo1.m_duration));
+            long playListsDuration = info.m_listInfo.m_listInfo.Sum(listInfo => listInfo.m_videoInfo.Sum(videoInfo => videoInfo.m_duration));
             long totalDuration = userVideosDuration + userFavoriteDuration + playListsDuration;
             _duration = TimeSpan.FromSeconds(totalDuration);
         }

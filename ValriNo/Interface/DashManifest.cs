@@ -21,7 +21,7 @@ namespace Interface
             Representations = ExtractRepresentations(AdaptationSet);
         }
 
-        private List<Representation> ExtractRepresentations(List<global::Interface.AdaptationSet> adaptationSet)
+        private List<Representation> ExtractRepresentations(List<AdaptationSet> adaptationSet)
         {
             var representations = new List<Representation>();
 
