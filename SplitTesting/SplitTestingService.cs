@@ -47,10 +47,10 @@ namespace SplitTesting
 
         private void CheckIfGroupsDeclaredForType(Type test)
         {
-            var t = test.GetNestedType("Groups");
-            if (t == null)
+            var groupsType = test.GetNestedType("Groups");
+            if (groupsType == null)
                 throw new Exception($"Test {test.Name} doesn't contain Groups nested type");
-            var fields = t.GetFields(BindingFlags.Static | BindingFlags.Public);
+            var fields = groupsType.GetFields(BindingFlags.Static | BindingFlags.Public);
 
             foreach (var info in fields)
             {
@@ -132,8 +132,8 @@ namespace SplitTesting
 
         private void CheckIfAllDeclaredGroupsExistInTestGroupsProperty(ISplitTest splitTest)
         {
-            var t = splitTest.GetType().GetNestedType("Groups");
-            var fields = t.GetFields(BindingFlags.Static | BindingFlags.Public);
+            var groupsType = splitTest.GetType().GetNestedType("Groups");
+            var fields = groupsType.GetFields(BindingFlags.Static | BindingFlags.Public);
             if (!fields.All(info => splitTest.TestGroups.Contains(info.GetValue(null))))
                 throw new Exception($"{splitTest.GetType().Name} TestGroups doesn't contain all declared groups");
         }
@@ -166,7 +166,7 @@ namespace SplitTesting
 
             if (!splitTest.TestGroups.Contains(group))
                 throw new Exception(
-                    $"Attempt to initialize test {splitTest.GetType().Name} with group {@group?.GroupName} which doesn't exist in TestGroups array");
+                    $"Attempt to initialize test {splitTest.GetType().Name} with group {group?.GroupName} which doesn't exist in TestGroups array");
 
             splitTest.Init(group);
 
