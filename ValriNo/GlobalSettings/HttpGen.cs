@@ -135,12 +135,12 @@ namespace GlobalSettings
 
         public HttpWebResponse GetResponse(HttpWebRequest req)
         {
-            HttpWebResponse rep = null;
+            HttpWebResponse response = null;
             try
             {
-                rep = (HttpWebResponse) req.GetResponse();
+                response = (HttpWebResponse) req.GetResponse();
 
-                GetCookieContainerPerThread().Add(rep.Cookies);
+                GetCookieContainerPerThread().Add(response.Cookies);
             }
             catch (WebException wex) when (wex.Status == WebExceptionStatus.ProtocolError)
             {
@@ -150,7 +150,7 @@ namespace GlobalSettings
             {
                 Logger.WarnException(@"HttpGen GetResponce failed", ex);
             }
-            return rep;
+            return response;
         }
 
         public bool UseProxy

@@ -31,7 +31,7 @@ namespace ValriNo.HlsProxyDownloader
                         {
                             var key = metadataInfo[0];
                             var value = metadataInfo[1];
-                            var result = "";
+                            string result;
                             switch (key)
                             {
                                 case "EXT-X-ALLOW-CACHE":
@@ -41,7 +41,7 @@ namespace ValriNo.HlsProxyDownloader
                                 case "EXTINF":
                                     // чанк
                                     result = lines[i+1];
-                                    var chunkVal = 0.0d;
+                                    double chunkVal;
 
                                     if (double.TryParse(value.Replace(",", ""), NumberStyles.AllowDecimalPoint,
                                         CultureInfo.InvariantCulture, out chunkVal))
