@@ -23,14 +23,14 @@ namespace DataCollection.Harvests
         public override void Start()
         {
             var data = new SoftwareInstalledData();
-            data.SoftwareData = GetRate();
+            data.SoftwareData = GetInstalledSoftware();
 
             OnComplete(data);
         }
 
-        public List<SoftwareData> GetRate()
+        public List<SoftwareData> GetInstalledSoftware()
         {
-            var installedSoftWare = new List<SoftwareData>();
+            var installedSoftware = new List<SoftwareData>();
 
             var regPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
             foreach (var subKey in _regedit.GetSubKeys(RegistryHive.LocalMachine, regPath))
@@ -38,11 +38,11 @@ namespace DataCollection.Harvests
                 var installedSoft = _regedit.GetValue(RegistryHive.LocalMachine, regPath + @"\" + subKey, "DisplayName");
                 if (!string.IsNullOrWhiteSpace(installedSoft))
                 {
-                    installedSoftWare.Add(new SoftwareData() { Name = installedSoft });
+                    installedSoftware.Add(new SoftwareData() { Name = installedSoft });
                 }
             }
 
-            return installedSoftWare;
+            return installedSoftware;
         }
 
         private string GetData(ManagementObject obj, string name)

@@ -34,18 +34,18 @@ namespace DataCollection.Services
 
         private HttpStatusCode Post(string uri, string body)
         {
-            var wr = (HttpWebRequest)WebRequest.Create(new Uri(uri));
-            wr.Accept = "application/json;charset=utf-8";
-            wr.ContentType = "application/json;charset=utf-8";
-            wr.Method = "POST";
+            var request = (HttpWebRequest)WebRequest.Create(new Uri(uri));
+            request.Accept = "application/json;charset=utf-8";
+            request.ContentType = "application/json;charset=utf-8";
+            request.Method = "POST";
             var buffer = new UTF8Encoding().GetBytes(body);
 
-            using (var stream = wr.GetRequestStream())
+            using (var stream = request.GetRequestStream())
             {
                 stream.Write(buffer, 0, buffer.Length);
                 stream.Close();
 
-                using (var webResponse = wr.GetResponse())
+                using (var webResponse = request.GetResponse())
                 {
                     if (webResponse is HttpWebResponse)
                         return (webResponse as HttpWebResponse).StatusCode;

@@ -67,7 +67,7 @@ namespace Tests.DataCollection
                 written.SetValue("DisplayName", "Tests App 1.0");
             try
             {
-                Assert.Contains("Tests App 1.0", new SoftwareInstalledHarvest(new Regedit()).GetRate().Select(data => data.Name));
+                Assert.Contains("Tests App 1.0", new SoftwareInstalledHarvest(new Regedit()).GetInstalledSoftware().Select(data => data.Name));
             }
             finally
             {
