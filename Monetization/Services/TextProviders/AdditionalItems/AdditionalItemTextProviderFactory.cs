@@ -22,7 +22,7 @@ namespace Monetization.Services.TextProviders.AdditionalItems
 				// X, the message reads 'product X is not additional item!'. A new add-on needs its
 				// own case here.
 				default:
-					throw new ArgumentException(string.Format("{0} {1} is not additional item!", "product", product.ToString()));
+					throw new ArgumentException(string.Format("product {0} is not additional item!", product));
 			}
 		}
 	}
