@@ -43,7 +43,7 @@ namespace NewApiYouTubeUpload
         /// <summary>
         /// Initializes a new instance of the <see cref="GoogleAuthorizationProviderBase"/> class.
         /// </summary>
-        /// <param name="launchBrowserMethod">The lunch browser method.</param>
+        /// <param name="launchBrowserMethod">The launch browser method.</param>
         protected GoogleAuthorizationProviderBase(Action<string> launchBrowserMethod)
         {
             if (launchBrowserMethod == null)

@@ -75,8 +75,8 @@ namespace NewApiYouTubeUpload
         private static int GetOptimalChunkSize(long fileSize)
         {
             // The resumable upload takes chunks in whole multiples of 256 KB.
-            var result = fileSize / 100 / 262144L * 262144L;
-            return (int)Math.Max(262144L, result);
+            var result = fileSize / 100 / ResumableUpload.MinimumChunkSize * ResumableUpload.MinimumChunkSize;
+            return (int)Math.Max(ResumableUpload.MinimumChunkSize, result);
         }
 
         public async void Resume()
