@@ -21,7 +21,7 @@ namespace Monetization.Packs
         /// Every event is raised through this executor; with an asynchronous one, handlers run
         /// after Fire has returned and the state has already moved on.
         /// </summary>
-        private readonly IExecutor _wrapper;
+        private readonly IExecutor _executor;
 
         public enum State
         {
@@ -67,9 +67,9 @@ namespace Monetization.Packs
         /// starting state through the accessor lambda. Passing a different initial state starts
         /// there without running that state's entry action.
         /// </summary>
-        public InfinitePackStateMachine(IExecutor wrapper ,State initial = State.Initial)
+        public InfinitePackStateMachine(IExecutor executor ,State initial = State.Initial)
         {
-            _wrapper = wrapper;
+            _executor = executor;
             CurrentState = initial;
 
             _stateMachine = new StateMachine<State, InfinitePackStateMachineTrigger>(
@@ -160,7 +160,7 @@ namespace Monetization.Packs
         /// </summary>
         private void OnCompleted()
         {
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 Completed?.Invoke();
                 Fire(InfinitePackStateMachineTrigger.CompletedEventFired);
@@ -169,7 +169,7 @@ namespace Monetization.Packs
 
         private void OnSuccessDialog()
         {
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 SuccessDialog?.Invoke(this, EventArgs.Empty);
             });
@@ -197,12 +197,12 @@ namespace Monetization.Packs
                 var builder = new StringBuilder();
                 builder.AppendLine(ex.Message);
                 builder.AppendLine("Triggers stack:");
-                InfinitePackStateMachineTrigger trigger1;
+                InfinitePackStateMachineTrigger poppedTrigger;
                 // Popping empties the stack, so a later error lists only triggers fired after this
                 // one.
-                while (_triggersStack.TryPop(out trigger1))
+                while (_triggersStack.TryPop(out poppedTrigger))
                 {
-                    builder.AppendLine(trigger1.ToString());
+                    builder.AppendLine(poppedTrigger.ToString());
                 }
                 throw new InvalidOperationException(builder.ToString(), ex);
             }
@@ -226,7 +226,7 @@ namespace Monetization.Packs
         {
             var parameters = (object[]) param;
             var offer = (IOffer)parameters[0];
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 UrlFastspringOpening?.Invoke(this, new OfferAcceptedEventArgs(offer));
             });
@@ -236,7 +236,7 @@ namespace Monetization.Packs
         {
             var parameters = (object[])param;
             var offer = (IOffer)parameters[0];
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 UrlPayPalOpening?.Invoke(this, new OfferAcceptedEventArgs(offer));
             });
@@ -244,7 +244,7 @@ namespace Monetization.Packs
 
         private void OnOfferShow()
         {
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 OfferShow?.Invoke(this, EventArgs.Empty);
             });
@@ -252,7 +252,7 @@ namespace Monetization.Packs
 
         private void OnBarrierShow()
         {
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 BarrierShow?.Invoke(this, EventArgs.Empty);
             });
@@ -260,7 +260,7 @@ namespace Monetization.Packs
 
         private void OnEnterKeyShow()
         {
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 EnterKeyShow?.Invoke(this, EventArgs.Empty);
             });
@@ -274,7 +274,7 @@ namespace Monetization.Packs
         {
             var parameters = (object[]) param;
             var key = (string) parameters[0];
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 EnterKeyTyping?.Invoke(this, new KeyChangedEventArgs(key));
             });
@@ -284,7 +284,7 @@ namespace Monetization.Packs
         {
             var parameters = (object[])param;
             var key = (string)parameters[0];
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 EnterKeyAccept?.Invoke(this, new KeyChangedEventArgs(key));
             });
@@ -294,7 +294,7 @@ namespace Monetization.Packs
         {
             var parameters = (object[])param;
             var key = (string)parameters[0];
-            _wrapper.Execute(() =>
+            _executor.Execute(() =>
             {
                 EnterKeyInstalled?.Invoke(this, new KeyChangedEventArgs(key));
             });
